@@ -144,8 +144,7 @@ namespace UnityEngine
         /// <summary>Host: makes an object a prefab (no part of the scene) that Load finds under that path.</summary>
         public static void Register(string path, GameObject prefab)
         {
-            Engine.RemoveFromScene(prefab);
-            prefabs[path] = prefab;
+            prefabs[path] = Engine.Prefab(prefab);
         }
 
         internal static void Reset() { prefabs.Clear(); }

@@ -100,12 +100,13 @@ namespace UnityEngine
             objects.Add(go);
         }
 
-        /// <summary>Takes a hierarchy out of the scene, as a prefab is.</summary>
-        internal static void RemoveFromScene(GameObject go)
+        /// <summary>Host: takes a hierarchy out of the scene, as a prefab is: no messages, not found by Find.</summary>
+        public static GameObject Prefab(GameObject go)
         {
             go.inScene = false;
             objects.Remove(go);
-            foreach (Transform child in go.transform) RemoveFromScene(child.gameObject);
+            foreach (Transform child in go.transform) Prefab(child.gameObject);
+            return go;
         }
 
         internal static List<GameObject> SceneObjects()
@@ -364,7 +365,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false);
-                    if (serialized && !f.IsNotSerialized && !f.IsInitOnly)
+                    if (serialized && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly)
                         f.SetValue(copy, Remap(f.GetValue(source), map));
                 }
             }

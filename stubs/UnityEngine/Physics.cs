@@ -20,10 +20,10 @@ namespace UnityEngine
         public bool isKinematic;
         public float mass = 1f;
 
-        /// <summary>A force, applied over one fixed step.</summary>
+        /// <summary>A force, applied over one fixed step; a kinematic body takes none.</summary>
         public void AddForce(Vector2 force)
         {
-            velocity += force / mass * Engine.FixedStep;
+            if (!isKinematic) velocity += force / mass * Engine.FixedStep;
         }
     }
 
@@ -118,7 +118,25 @@ namespace UnityEngine
 
         static readonly Dictionary<KeyValuePair<Collider2D, Collider2D>, Contact> contacts = new Dictionary<KeyValuePair<Collider2D, Collider2D>, Contact>();
 
-        internal static void Reset() { contacts.Clear(); }
+        static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
+
+        internal static void Reset()
+        {
+            contacts.Clear();
+            ignoredLayerPairs.Clear();
+        }
+
+        /// <summary>Host: the project's layer collision matrix; two layers set apart never touch.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            int pair = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+            if (ignore) ignoredLayerPairs.Add(pair); else ignoredLayerPairs.Remove(pair);
+        }
+
+        static bool LayersTouch(GameObject a, GameObject b)
+        {
+            return !ignoredLayerPairs.Contains(Math.Min(a.layer, b.layer) * 32 + Math.Max(a.layer, b.layer));
+        }
 
         static List<Collider2D> Colliders()
         {
@@ -144,7 +162,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-                    if ((bodyA == null && bodyB == null) || bodyA == bodyB) continue;
+                    if ((bodyA == null && bodyB == null) || bodyA == bodyB || !LayersTouch(a.gameObject, b.gameObject)) continue;
                     if (Overlap(a, b)) touching.Add(new Contact { a = a, b = b, trigger = a.isTrigger || b.isTrigger });
                 }
             }
