@@ -163,7 +163,11 @@ public static class Host
         follow.followTarget = player;
         follow.moveSpeed = 5f;
         follow.offSetY = 5f;
-        go.AddComponent<CameraTransition>().enabled = false;
+        // The room camera sits halfway between the player and the room that a trigger hands it.
+        CameraTransition transition = go.AddComponent<CameraTransition>();
+        transition.targetOne = player.transform;
+        transition.transitionSpeed = 0.5f;
+        transition.enabled = false;
         return camera;
     }
 
