@@ -232,6 +232,31 @@ public static class Host
         return upgrades;
     }
 
+    /// <summary>A campfire whose child 0 is the Fire with its trigger; children 4 and 5 are the hidden keyboard and gamepad prompts.</summary>
+    public static Fire Fire(Vector3 position)
+    {
+        GameObject campfire = Make("Campfire", position);
+        GameObject go = Make("Fire", position, campfire.transform, "Fire");
+        Circle(go, 3f, true);
+        Audio(go, "leafInFire");
+        foreach (string part in new[] { "Logs", "Flames", "Glow", "UpgradeQ", "UpgradeX" })
+            Sprite(Make(part, position, campfire.transform)).enabled = !part.StartsWith("Upgrade");
+        return go.AddComponent<Fire>();
+    }
+
+    /// <summary>The pause menu: its hidden panel holds Resume and Restart as children 0 and 1.</summary>
+    public static PauseMenu PauseMenu()
+    {
+        GameObject go = Make("PauseMenu", Vector3.zero);
+        go.AddComponent<Canvas>();
+        PauseMenu menu = go.AddComponent<PauseMenu>();
+        menu.pausedUI = Make("PausedUI", Vector3.zero, go.transform);
+        foreach (string button in new[] { "Resume", "Restart", "MainMenu", "Quit" })
+            Make(button, Vector3.zero, menu.pausedUI.transform).AddComponent<Button>();
+        menu.pausedUI.SetActive(false);
+        return menu;
+    }
+
     /// <summary>The objects that every play level has: player, camera, HUD and managers.</summary>
     public static PlayerController Level(Vector3 playerPosition)
     {
@@ -332,6 +357,50 @@ public static class Host
         ThornsBehavior thorn = go.AddComponent<ThornsBehavior>();
         thorn.damageToGive = damage;
         return thorn;
+    }
+
+    /// <summary>A plate (a trigger box with its sounds) that slides its door, above it, along x.</summary>
+    public static DoorTriggerBehavior DoorPlate(Vector3 position, int leaves)
+    {
+        GameObject plate = Make("DoorButton", position);
+        Box(plate, new Vector2(4f, 4f), true);
+        Sprite(plate, 4f, 2f);
+        Audio(plate, null);
+        DoorTriggerBehavior trigger = plate.AddComponent<DoorTriggerBehavior>();
+        trigger.triggerQuantity = leaves;
+        trigger.moveDistance = 6f;
+        trigger.openLerpTime = 1f;
+        trigger.onDoorOpen = new AudioClip("doorOpen", 1f);
+        trigger.onDoorClose = new AudioClip("doorClose", 1f);
+        trigger.doorInit = Make("Door", position + new Vector3(0f, 10f, 0f));
+        Box(trigger.doorInit, new Vector2(2f, 8f));
+        Sprite(trigger.doorInit, 2f, 8f);
+        return trigger;
+    }
+
+    /// <summary>A trap: a trigger that turns on the hidden trap door (in its holder) and its release plate, which moves the holder to its release spot.</summary>
+    public static TrapTrigger Trap(Vector3 position, int leaves)
+    {
+        GameObject go = Make("TrapTrigger", position);
+        Box(go, new Vector2(4f, 4f), true);
+        TrapTrigger trap = go.AddComponent<TrapTrigger>();
+        GameObject doorPos = Make("TrapDoorPos", position + new Vector3(-10f, 0f, 0f));
+        trap.trapDoor = Make("TrapDoor", doorPos.transform.position, doorPos.transform);
+        Box(trap.trapDoor, new Vector2(2f, 8f));
+        Sprite(trap.trapDoor, 2f, 8f);
+        trap.trapRelease = Make("TrapButton", position + new Vector3(10f, 0f, 0f));
+        Box(trap.trapRelease, new Vector2(4f, 4f), true);
+        Audio(trap.trapRelease, null);
+        TrapRelease release = trap.trapRelease.AddComponent<TrapRelease>();
+        release.triggerQuantity = leaves;
+        release.trapDoor = trap.trapDoor;
+        release.trapDoorPos = doorPos;
+        release.doorReleasePos = Make("DoorReleasePos", doorPos.transform.position + new Vector3(0f, 8f, 0f));
+        release.onDoorOpen = new AudioClip("trapOpen", 1f);
+        release.onDoorClose = new AudioClip("trapClose", 1f);
+        trap.trapDoor.SetActive(false);
+        trap.trapRelease.SetActive(false);
+        return trap;
     }
 
     /// <summary>Points the mouse at a spot in the world, through the main camera's view.</summary>
