@@ -43,10 +43,11 @@ namespace UnityEngine
         {
             inFrame = true;
             frameCount++;
-            WakeAndStart();
             float scaled = dt * Time.timeScale;
             Time.unscaledTime += dt;
+            // The frame's time step is set before any script runs, so Start already reads it.
             Time.frameDelta = scaled;
+            WakeAndStart();
             float frameEnd = Time.time + scaled;
             while (fixedTime + FixedStep <= frameEnd + 1e-5f)
             {
