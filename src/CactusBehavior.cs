@@ -249,10 +249,10 @@ public class CactusBehavior : MonoBehaviour
         else if (attacked == true)
         {
             // Subtracting 90 degrees lines the transform's up axis with the escape vector, so the
-            // force below pushes along it.
+            // velocity below points along it; the body is kinematic now and would take no force.
             var @angle = Mathf.Atan2(ExitScreen.y, ExitScreen.x) * Mathf.Rad2Deg - 90;
             transform.eulerAngles = new Vector3(0, 0, @angle);
-            rby2D.AddForce(gameObject.transform.up * escapeSpeed);
+            rby2D.velocity = gameObject.transform.up * escapeSpeed;
         }
 
 
