@@ -262,6 +262,25 @@ public static class Host
             Resources.Register(npc, go);
         }
         Resources.Register("HeartFX", Effect("HeartFX"));
+        GameObject moneySign = Make("Money_Sign", Vector3.zero);
+        Body(moneySign, true);
+        Sprite(moneySign);
+        moneySign.AddComponent<TitleBehavior>().destroyTimer = 1f;
+        Resources.Register("Money_Sign", moneySign);
+        GameObject thorn = Make("Torns", Vector3.zero, null, "Torns");
+        Body(thorn, true);
+        Circle(thorn, 0.5f);
+        Sprite(thorn);
+        thorn.AddComponent<ThornsBehavior>().damageToGive = 5;
+        Resources.Register("Torns", thorn);
+        GameObject cloud = Make("Poison_Cloud", Vector3.zero, null, "PoisonCloud");
+        Body(cloud);
+        Circle(cloud, 1.5f, true);
+        Sprite(cloud, 3f, 3f);
+        Audio(cloud, "poison", 0.5f);
+        cloud.AddComponent<PoisonCloudBehavior>().lifeTime = 2f;
+        cloud.AddComponent<HurtPlayerOnContact>().damageToGive = 10;
+        Resources.Register("Poison_Cloud", cloud);
     }
 
     public static Checkpoint Checkpoint(Vector3 position)
@@ -298,12 +317,15 @@ public static class Host
         return coin;
     }
 
-    /// <summary>An infected plant: its body, its sight circle as child 1, its hp bar and particles.</summary>
+    /// <summary>
+    /// An infected plant: its heavy body (dynamic, so that walls turn it as in Unity), its sight
+    /// circle as child 1, its hp bar and particles.
+    /// </summary>
     public static InfectedBehavior Infected(Vector3 position, float sightRadius = 15f)
     {
         GameObject go = Make("Infected", position, null, "Enemy");
         go.layer = EnemyLayer;
-        Body(go, true);
+        Body(go).mass = 100f;
         Circle(go, 2f);
         Sprite(Make("Sprite", position, go.transform), 4f, 4f);
         GameObject sight = Make("Sight", position, go.transform);
@@ -320,6 +342,212 @@ public static class Host
         infected.blockingMask = 1 << WallLayer;
         infected.playerMask = 1 << PlayerLayer;
         return infected;
+    }
+
+    /// <summary>A wall: tagged Wall, on the wall layer.</summary>
+    public static GameObject Wall(Vector3 position, Vector2 size)
+    {
+        GameObject go = Make("Wall", position, null, "Wall");
+        go.layer = WallLayer;
+        Box(go, size);
+        return go;
+    }
+
+    /// <summary>A pile of leaves from a spot, in rows of 20, as the level's leaves lie.</summary>
+    public static void Leaves(Vector3 position, int count)
+    {
+        for (int i = 0; i < count; i++)
+            Object.Instantiate(Resources.Load("Leaf"), position + new Vector3(i % 20 * 1.1f, i / 20 * 1.1f, 0f), Quaternion.identity);
+    }
+
+    /// <summary>The motherShip, which turns far piles of leaves into new infected.</summary>
+    public static motherShip MotherShip(GameObject player)
+    {
+        motherShip ship = Make("MotherShip", Vector3.zero).AddComponent<motherShip>();
+        ship.player = player;
+        ship.Infected = Engine.Prefab(Infected(Vector3.zero).gameObject);
+        return ship;
+    }
+
+    /// <summary>
+    /// A campfire: the Fire (child 0), solid for leaves with a trigger around it for the player,
+    /// and the keyboard and gamepad prompts (children 4 and 5).
+    /// </summary>
+    public static Fire Fire(Vector3 position)
+    {
+        GameObject campfire = Make("Campfire", position);
+        GameObject go = Make("Fire", position, campfire.transform);
+        Circle(go, 1.5f);
+        Circle(go, 4f, true);
+        Audio(go, "leafBurn");
+        foreach (string child in new[] { "Logs", "Flames", "Glow", "KeyPrompt", "PadPrompt" })
+            Sprite(Make(child, position, campfire.transform)).enabled = !child.EndsWith("Prompt");
+        return go.AddComponent<Fire>();
+    }
+
+    /// <summary>A trash bin that scores the leaves blown into it and fills up.</summary>
+    public static ThrashBin ThrashBin(Vector3 position)
+    {
+        GameObject go = Make("ThrashBin", position);
+        Box(go, new Vector2(3f, 4f));
+        Sprite(go, 3f, 4f);
+        go.AddComponent<Animator>();
+        Audio(go, null);
+        ThrashBin bin = go.AddComponent<ThrashBin>();
+        bin.pointsToAdd = 10;
+        bin.risingSpeed = 3f;
+        bin.scoreSound = new AudioClip("score", 0.5f);
+        return bin;
+    }
+
+    /// <summary>An enemy with an EnemyHealthManager, hurt by contact, that leaves its death effect.</summary>
+    public static EnemyHealthManager Enemy(Vector3 position, int health)
+    {
+        GameObject go = Make("Enemy", position, null, "Enemy");
+        Body(go, true);
+        Circle(go, 1f);
+        Sprite(go);
+        Audio(go, "enemyHurt");
+        EnemyHealthManager enemy = go.AddComponent<EnemyHealthManager>();
+        enemy.enemyHealth = health;
+        enemy.deathEffect = Effect("EnemyDeathFX");
+        enemy.pointsOnDeath = 50;
+        return enemy;
+    }
+
+    /// <summary>A trigger under a body that hurts the enemies it touches and bounces the body.</summary>
+    public static HurtEnemyOnContact Hurtbox(Transform body, int damage, float bounce)
+    {
+        GameObject go = Make("Hurtbox", body.position, body);
+        Circle(go, 1f, true);
+        HurtEnemyOnContact hurt = go.AddComponent<HurtEnemyOnContact>();
+        hurt.damageToGive = damage;
+        hurt.bounceOnEnemy = bounce;
+        return hurt;
+    }
+
+    /// <summary>A leaf box: with an item it drops that item when broken, else one of the two NPCs.</summary>
+    public static collectableBehavior LeafBox(Vector3 position, GameObject item, float hp)
+    {
+        GameObject go = Make("LeafBox", position);
+        Body(go, true);
+        Box(go, new Vector2(3f, 3f));
+        Sprite(go, 3f, 3f);
+        go.AddComponent<Animator>();
+        collectableBehavior box = go.AddComponent<collectableBehavior>();
+        box.hp = hp;
+        box.Leaf = Resources.Load("Leaf") as GameObject;
+        box.objectToSpawn = item;
+        box.random = item == null;
+        box.npc1 = Resources.Load("NPC_Evnetix") as GameObject;
+        box.npc2 = Resources.Load("NPC_RalvaTo") as GameObject;
+        box.pointsToAdd = 100;
+        return box;
+    }
+
+    /// <summary>
+    /// A cactus: its heavy body, its animated sprite as child 0, its sight circle as child 1, its hp
+    /// bar and its chase and die clips.
+    /// </summary>
+    public static CactusBehavior Cactus(Vector3 position, float sightRadius = 15f)
+    {
+        GameObject go = Make("Cactus", position, null, "Cactus");
+        go.layer = EnemyLayer;
+        Body(go).mass = 100f;
+        Circle(go, 2f);
+        GameObject sprite = Make("Sprite", position, go.transform);
+        Sprite(sprite, 4f, 4f);
+        sprite.AddComponent<Animator>();
+        GameObject sight = Make("Sight", position, go.transform);
+        sight.layer = SightLayer;
+        Circle(sight, sightRadius, true);
+        GameObject slider = Make("HpBar", position + new Vector3(0f, 3f, 0f), go.transform);
+        slider.AddComponent<Slider>().maxValue = 100f;
+        Audio(go, null);
+        CactusBehavior cactus = go.AddComponent<CactusBehavior>();
+        cactus.slider = slider;
+        cactus.chargeSpeed = 30;
+        cactus.escapeSpeed = 30f;
+        cactus.pointsOnDeath = 200;
+        cactus.cactusChaseSound = new AudioClip("cactusChase", 1f);
+        cactus.cactusDieSound = new AudioClip("cactusDie", 1f);
+        cactus.blockingMask = 1 << WallLayer;
+        cactus.playerMask = 1 << PlayerLayer;
+        return cactus;
+    }
+
+    /// <summary>A thorn that homes on the player, then shoots toward where it last saw them.</summary>
+    public static Thorn_Tracking_Behavior TrackingThorn(Vector3 position, float followTime)
+    {
+        GameObject go = Make("TrackingThorn", position);
+        Body(go, true);
+        Sprite(go);
+        Thorn_Tracking_Behavior thorn = go.AddComponent<Thorn_Tracking_Behavior>();
+        thorn.followTime = followTime;
+        thorn.trackingSpeed = 10f;
+        return thorn;
+    }
+
+    /// <summary>An enemy bullet prefab: a trigger that flies diagonally toward the player's side.</summary>
+    public static GameObject Bullet()
+    {
+        GameObject go = Make("EnemyBullet", Vector3.zero);
+        Body(go, true);
+        Circle(go, 0.5f, true);
+        Sprite(go);
+        EnemyBullet bullet = go.AddComponent<EnemyBullet>();
+        bullet.Hspeed = 10f;
+        bullet.Vspeed = 10f;
+        bullet.damageToGive = 10;
+        bullet.shotImpact = Effect("ShotImpact");
+        return Engine.Prefab(go);
+    }
+
+    /// <summary>A shooter that fires one bullet a second after it starts.</summary>
+    public static EnemyShoot Shooter(Vector3 position, GameObject player)
+    {
+        EnemyShoot shooter = Make("Shooter", position).AddComponent<EnemyShoot>();
+        shooter.EnemyBulletGo = Bullet();
+        shooter.Player = player;
+        return shooter;
+    }
+
+    /// <summary>A turret that fires a bullet from each of its four shoot points every delay.</summary>
+    public static EnemyShootInRange Turret(Vector3 position, float delay)
+    {
+        GameObject go = Make("Turret", position);
+        EnemyShootInRange turret = go.AddComponent<EnemyShootInRange>();
+        turret.delayBetweenShots = delay;
+        turret.bulletR = turret.bulletL = turret.bulletUp = turret.bulletDown = Bullet();
+        turret.shootPointR = Make("ShootPointR", position + Vector3.right * 2f, go.transform).transform;
+        turret.shootPointL = Make("ShootPointL", position + Vector3.left * 2f, go.transform).transform;
+        turret.shootPointUp = Make("ShootPointUp", position + Vector3.up * 2f, go.transform).transform;
+        turret.shootPointDown = Make("ShootPointDown", position + Vector3.down * 2f, go.transform).transform;
+        return turret;
+    }
+
+    /// <summary>A moving obstacle, sent right.</summary>
+    public static obstacleBehavior Obstacle(Vector3 position)
+    {
+        GameObject go = Make("Obstacle", position);
+        Body(go);
+        Box(go, new Vector2(2f, 2f));
+        Sprite(go, 2f, 2f);
+        go.AddComponent<Animator>();
+        obstacleBehavior obstacle = go.AddComponent<obstacleBehavior>();
+        obstacle.MoveToverticalRight = true;
+        return obstacle;
+    }
+
+    /// <summary>A poison flower that puffs clouds for its lifetime.</summary>
+    public static FlowerBehavior Flower(Vector3 position, float lifeTime)
+    {
+        GameObject go = Make("Poison_Flower", position);
+        Sprite(go);
+        FlowerBehavior flower = go.AddComponent<FlowerBehavior>();
+        flower.lifeTime = lifeTime;
+        flower.cloudForce = 500f;
+        return flower;
     }
 
     /// <summary>A flower's thorn, which stays until it hits the player.</summary>
