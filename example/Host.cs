@@ -236,18 +236,6 @@ public static class Host
         return upgrades;
     }
 
-    /// <summary>A campfire whose child 0 is the Fire with its trigger; children 4 and 5 are the hidden keyboard and gamepad prompts.</summary>
-    public static Fire Fire(Vector3 position)
-    {
-        GameObject campfire = Make("Campfire", position);
-        GameObject go = Make("Fire", position, campfire.transform, "Fire");
-        Circle(go, 3f, true);
-        Audio(go, "leafInFire");
-        foreach (string part in new[] { "Logs", "Flames", "Glow", "UpgradeQ", "UpgradeX" })
-            Sprite(Make(part, position, campfire.transform)).enabled = !part.StartsWith("Upgrade");
-        return go.AddComponent<Fire>();
-    }
-
     /// <summary>The pause menu: its hidden panel holds Resume and Restart as children 0 and 1.</summary>
     public static PauseMenu PauseMenu()
     {
