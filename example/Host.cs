@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -28,6 +29,7 @@ public static class Host
         ScoreManager.totalCollected = 0;
         ScoreManager.totalCollectables = 0;
         HealthManager.playerHealth = 0;
+        GameManager.instance = null;
     }
 
     public static GameObject Make(string name, Vector3 position, Transform parent = null, string tag = "Untagged")
@@ -183,6 +185,13 @@ public static class Host
         boostBar.AddComponent<Slider>();
         boostBar.AddComponent<BoostManager>();
 
+        Counters();
+        return health;
+    }
+
+    /// <summary>"ScoreCounter" and "CollectionCounter": a Text and a ScoreManager each.</summary>
+    public static void Counters()
+    {
         foreach (string counter in new[] { "ScoreCounter", "CollectionCounter" })
         {
             GameObject text = Make(counter, Vector3.zero);
@@ -190,7 +199,6 @@ public static class Host
             text.AddComponent<ScoreManager>();
             Audio(text, "scroll");
         }
-        return health;
     }
 
     /// <summary>The _GameManager with its respawn effects, and the upgrade screen.</summary>
@@ -341,5 +349,130 @@ public static class Host
         float pixelsPerUnit = Screen.height / (camera.orthographicSize * 2f);
         Vector3 offset = (world - camera.transform.position) * pixelsPerUnit;
         Input.mousePosition = new Vector3(Screen.width / 2f + offset.x, Screen.height / 2f + offset.y, 0f);
+    }
+
+    /// <summary>The intro scene: three logos, transparent until faded in, timed by _ScreenIntroduction.</summary>
+    public static _ScreenIntroduction Intro()
+    {
+        _ScreenIntroduction intro = Make("Intro", Vector3.zero).AddComponent<_ScreenIntroduction>();
+        intro.logos = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            intro.logos[i] = Make("Logo" + (i + 1), Vector3.zero);
+            Sprite(intro.logos[i]).color = new Color(1f, 1f, 1f, 0f);
+        }
+        return intro;
+    }
+
+    /// <summary>Answers SceneManager.sceneLoaded: builds the menu, credits, play level or goal scene by its name.</summary>
+    public static void Scene(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.name == "Main_Menu" || scene.name == "Main_LevelSelect") Menu();
+        else if (scene.name == "Credits") Make("Back", Vector3.zero).AddComponent<LoadGameLevel>();
+        else if (scene.name == "Goal") Goal();
+        else
+        {
+            Level(Vector3.zero);
+            PauseMenu();
+        }
+    }
+
+    /// <summary>
+    /// A menu canvas: MainMenu and Main_Menu, the "Start" button that keeps itself selected and "Quit", an
+    /// EventSystem, and the hidden loading screen (tagged loadScreen, its loadingBehavior disabled)
+    /// and its text as the two loading children.
+    /// </summary>
+    public static MainMenu Menu()
+    {
+        GameObject canvas = Make("MenuCanvas", Vector3.zero);
+        canvas.AddComponent<Canvas>();
+        Audio(canvas, "click");
+        MainMenu menu = canvas.AddComponent<MainMenu>();
+        Main_Menu main = canvas.AddComponent<Main_Menu>();
+        main.startLevel = "Beta_01";
+        main.levelSelect = "Main_LevelSelect";
+        foreach (string button in new[] { "Start", "Quit" })
+            Make(button, Vector3.zero, canvas.transform).AddComponent<Button>();
+        canvas.transform.GetChild(0).gameObject.AddComponent<SelectMeFirst>();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        GameObject loading = Make("LoadingScreen", Vector3.zero, canvas.transform, "loadScreen");
+        loading.AddComponent<loadingBehavior>().enabled = false;
+        menu.loadingChild = new[] { Make("LoadingImage", Vector3.zero, loading.transform), Make("LoadingText", Vector3.zero, loading.transform) };
+        foreach (GameObject child in menu.loadingChild) child.SetActive(false);
+        return menu;
+    }
+
+    /// <summary>
+    /// A play level's "pause" canvas with PauseMenu, its pausedUI (Resume, Restart), the "HUD"
+    /// canvas, and the loading screen that holds the level paused while it starts; the level's
+    /// EventSystem gets SetFirstButton. Build after Level.
+    /// </summary>
+    public static PauseMenu PauseMenu()
+    {
+        GameObject canvas = Make("PauseCanvas", Vector3.zero, null, "pause");
+        canvas.AddComponent<Canvas>();
+        PauseMenu pause = canvas.AddComponent<PauseMenu>();
+        pause.pausedUI = Make("PausedUI", Vector3.zero, canvas.transform);
+        foreach (string button in new[] { "Resume", "Restart" })
+            Make(button, Vector3.zero, pause.pausedUI.transform).AddComponent<Button>();
+        GameObject hud = Make("HUD", Vector3.zero);
+        hud.AddComponent<Canvas>();
+        Make("LoadingScreen", Vector3.zero, canvas.transform, "loadScreen").AddComponent<loadingBehavior>().playerHUD = hud;
+        GameObject.Find("EventSystem").AddComponent<SetFirstButton>();
+        return pause;
+    }
+
+    /// <summary>A trigger zone with a level-flow script: GoalBehavior, LevelOneToTwo, LevelLoader or LevelSelector.</summary>
+    public static T Zone<T>(Vector3 position) where T : MonoBehaviour
+    {
+        GameObject go = Make(typeof(T).Name, position);
+        Box(go, new Vector2(4f, 4f), true);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>The Goal scene: the counters, the rank text, and the "Trophy" that spawns scrolls flying to it.</summary>
+    public static trophyBehavior Goal()
+    {
+        Counters();
+        GameObject rank = Make("Rank", Vector3.zero);
+        rank.AddComponent<Animator>();
+        rank.AddComponent<rankText>();
+        GameObject trophy = Make("Trophy", new Vector3(0f, 5f, 0f));
+        Sprite(trophy, 4f, 4f);
+        trophyBehavior behavior = trophy.AddComponent<trophyBehavior>();
+        behavior.scrolls = Make("TrophyScroll", Vector3.zero);
+        Sprite(behavior.scrolls);
+        behavior.scrolls.AddComponent<toTrophy>();
+        Engine.Prefab(behavior.scrolls);
+        return behavior;
+    }
+
+    /// <summary>A leaf-weighted menu button: a trigger plate with its sound that loads a scene once four leaves lie on it.</summary>
+    public static MenuButtons MenuButton(Vector3 position, string scene)
+    {
+        GameObject go = Make("MenuButton", position);
+        Box(go, new Vector2(4f, 4f), true);
+        Audio(go, null);
+        MenuButtons button = go.AddComponent<MenuButtons>();
+        button.triggerQuantity = 4;
+        button.loadScene = scene;
+        button.loadTime = 0.5f;
+        button.onDoorOpen = new AudioClip("buttonDown", 0.5f);
+        button.onDoorClose = new AudioClip("buttonUp", 0.5f);
+        return button;
+    }
+
+    /// <summary>What a menu scene holds to keep the run's objects: a Loader with the GameManager prefab, and spawnMusic with the "Music" prefab.</summary>
+    public static void Persistent()
+    {
+        GameObject manager = Make("Game", Vector3.zero);
+        manager.AddComponent<GameManager>();
+        manager.AddComponent<LevelManager>();
+        Make("Loader", Vector3.zero).AddComponent<Loader>().gameManger = Engine.Prefab(manager);
+        GameObject music = Make("Music", Vector3.zero, null, "music");
+        Audio(music, "theme", 60f);
+        music.AddComponent<DoNotDestroy>();
+        Resources.Register("Music", music);
+        Make("MusicSpawner", Vector3.zero).AddComponent<spawnMusic>();
     }
 }
