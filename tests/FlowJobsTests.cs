@@ -21,6 +21,13 @@ public class FlowJobsTests
         Assert.Equal(scene, Active);
     }
 
+    static void Click(System.Action button, string scene)
+    {
+        button();
+        Engine.Step();
+        Assert.Equal(scene, Active);
+    }
+
     static void Press(string button)
     {
         Input.SetButton(button, true);
@@ -97,9 +104,7 @@ public class FlowJobsTests
         Engine.Step();
         Assert.Equal(1f, Time.timeScale);
 
-        Object.FindObjectOfType<MainMenu>().levelSelect();
-        Engine.Step();
-        Assert.Equal("Main_LevelSelect", Active);
+        Click(() => Object.FindObjectOfType<MainMenu>().levelSelect(), "Main_LevelSelect");
         MainMenu select = Object.FindObjectOfType<MainMenu>();
         loadingBehavior loading = Object.FindObjectOfType<loadingBehavior>();
         select.Lv01();
@@ -109,22 +114,12 @@ public class FlowJobsTests
         Assert.Equal("Beta_02", loading.levelToLoad);
         select.Boss();
         Assert.Equal("Beta_Boss_Stage 1", loading.levelToLoad);
-        select.Back();
-        Engine.Step();
-        Assert.Equal("Main_Menu", Active);
+        Click(() => select.Back(), "Main_Menu");
 
-        Object.FindObjectOfType<MainMenu>().Credits();
-        Engine.Step();
-        Assert.Equal("Credits", Active);
-        Object.FindObjectOfType<LoadGameLevel>().MainMenu();
-        Engine.Step();
-        Assert.Equal("Main_Menu", Active);
-        Object.FindObjectOfType<Main_Menu>().LevelSelect();
-        Engine.Step();
-        Assert.Equal("Main_LevelSelect", Active);
-        Object.FindObjectOfType<Main_Menu>().NewGame();
-        Engine.Step();
-        Assert.Equal("Beta_01", Active);
+        Click(() => Object.FindObjectOfType<MainMenu>().Credits(), "Credits");
+        Click(() => Object.FindObjectOfType<LoadGameLevel>().MainMenu(), "Main_Menu");
+        Click(() => Object.FindObjectOfType<Main_Menu>().LevelSelect(), "Main_LevelSelect");
+        Click(() => Object.FindObjectOfType<Main_Menu>().NewGame(), "Beta_01");
 
         Host.Reset();
         Host.Menu().QuitGame();
@@ -202,8 +197,8 @@ public class FlowJobsTests
     public void J20_ZonesLoadTheirLevelsAndTheGoalShowsTotalsRankTrophyAndFlyingScrolls()
     {
         Host.Reset();
-        SceneManager.LoadScene("Beta_01");
         SceneManager.sceneLoaded += Host.Scene;
+        SceneManager.LoadScene("Beta_01");
         Engine.Step();
         foreach (Vector3 at in new[] { new Vector3(4f, 0f, 0f), new Vector3(8f, 0f, 0f), new Vector3(0f, 30f, 0f) }) Host.Scroll(at);
         Host.Zone<LevelOneToTwo>(new Vector3(14f, 0f, 0f));
