@@ -244,19 +244,6 @@ public static class Host
         return upgrades;
     }
 
-    /// <summary>The pause menu: its hidden panel holds Resume and Restart as children 0 and 1.</summary>
-    public static PauseMenu PauseMenu()
-    {
-        GameObject go = Make("PauseMenu", Vector3.zero);
-        go.AddComponent<Canvas>();
-        PauseMenu menu = go.AddComponent<PauseMenu>();
-        menu.pausedUI = Make("PausedUI", Vector3.zero, go.transform);
-        foreach (string button in new[] { "Resume", "Restart", "MainMenu", "Quit" })
-            Make(button, Vector3.zero, menu.pausedUI.transform).AddComponent<Button>();
-        menu.pausedUI.SetActive(false);
-        return menu;
-    }
-
     /// <summary>The objects that every play level has: player, camera, HUD and managers.</summary>
     public static PlayerController Level(Vector3 playerPosition)
     {
@@ -662,7 +649,7 @@ public static class Host
         else
         {
             Level(Vector3.zero);
-            PauseMenu();
+            LoadingScreen(PauseMenu());
         }
     }
 
@@ -691,11 +678,7 @@ public static class Host
         return menu;
     }
 
-    /// <summary>
-    /// A play level's "pause" canvas with PauseMenu, its pausedUI (Resume, Restart), the "HUD"
-    /// canvas, and the loading screen that holds the level paused while it starts; the level's
-    /// EventSystem gets SetFirstButton. Build after Level.
-    /// </summary>
+    /// <summary>A play level's "pause" canvas with PauseMenu and its pausedUI (Resume, Restart).</summary>
     public static PauseMenu PauseMenu()
     {
         GameObject canvas = Make("PauseCanvas", Vector3.zero, null, "pause");
@@ -704,11 +687,22 @@ public static class Host
         pause.pausedUI = Make("PausedUI", Vector3.zero, canvas.transform);
         foreach (string button in new[] { "Resume", "Restart" })
             Make(button, Vector3.zero, pause.pausedUI.transform).AddComponent<Button>();
+        return pause;
+    }
+
+    /// <summary>
+    /// A play level's start: the "HUD" canvas and, under the pause canvas, the loading screen that
+    /// holds the level paused while it loads; the level's EventSystem gets SetFirstButton.
+    /// Build after Level and PauseMenu.
+    /// </summary>
+    public static loadingBehavior LoadingScreen(PauseMenu pause)
+    {
         GameObject hud = Make("HUD", Vector3.zero);
         hud.AddComponent<Canvas>();
-        Make("LoadingScreen", Vector3.zero, canvas.transform, "loadScreen").AddComponent<loadingBehavior>().playerHUD = hud;
         GameObject.Find("EventSystem").AddComponent<SetFirstButton>();
-        return pause;
+        loadingBehavior loading = Make("LoadingScreen", Vector3.zero, pause.transform, "loadScreen").AddComponent<loadingBehavior>();
+        loading.playerHUD = hud;
+        return loading;
     }
 
     /// <summary>A trigger zone with a level-flow script: GoalBehavior, LevelOneToTwo, LevelLoader or LevelSelector.</summary>
