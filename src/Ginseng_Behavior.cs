@@ -538,8 +538,7 @@ public class Ginseng_Behavior : MonoBehaviour
                 hpSliderTimer = 1;
             }
         }
-        // Runs even after the boss is marked attacked, but death only triggers once because later
-        // calls find Hp already handled; see checkHp.
+        // Runs even after the ginseng is marked attacked; later calls only set Death again.
         checkHp();
 
     }
@@ -555,11 +554,8 @@ public class Ginseng_Behavior : MonoBehaviour
             {
                 renderer.color = new Vector4(255f, 255f, 255f, 255f);
             }
-            // Setting Death ends the current state's loop, which then starts DeathState itself, on
-            // top of this call, so two DeathState coroutines run and the timer counts down twice
-            // as fast.
+            // Setting Death ends the current state's loop, which then starts DeathState itself.
             state = State.Death;
-            NextState();
 
         }
     }
