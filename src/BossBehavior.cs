@@ -208,6 +208,7 @@ public class BossBehavior : MonoBehaviour
         positionInSky = new Vector3(defaultLandSpot.transform.position.x, transform.position.y + 100f, transform.position.z);
 
         //Damage Color
+        damageColorTimeFixed = damageColorTime;
         renderers = this.gameObject.GetComponentsInChildren(typeof(SpriteRenderer));
         // Starts the coroutine for whatever state is set in the Inspector.
         NextState();
@@ -237,7 +238,7 @@ public class BossBehavior : MonoBehaviour
             }
             //Timer For Color Back Using Counter
             damageColorTime -= Time.deltaTime;
-            // damageColorTimeFixed is never assigned, so this resets the tint timer to 0.
+            // Resets the tint timer to its starting 0.2 s for the next hit.
             if(damageColorTime < 0)
             {
                 damageColorTime = damageColorTimeFixed;
