@@ -399,8 +399,7 @@ public class BossBehavior : MonoBehaviour
         NextState();
     }
     /// <summary>
-    /// AOETime is never restored from AOETimeDefault, so after the first AOE it stays negative and
-    /// later AOE visits leave on their first frame.
+    /// AOETime is restored from AOETimeDefault when the AOE ends, so every AOE lasts as long.
     /// </summary>
     IEnumerator Cocoon_AOEState()
     {
@@ -423,6 +422,7 @@ public class BossBehavior : MonoBehaviour
             if (AOETime < 0)
             {
                 flowersTF = false;
+                AOETime = AOETimeDefault;
                 // At exactly summonTriggerRange neither branch applies, so the AOE continues.
                 if(GetDistance() > summonTriggerRange)
                 {
