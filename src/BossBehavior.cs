@@ -598,11 +598,9 @@ public class BossBehavior : MonoBehaviour
                 //Jump to stage if hit enough times
                 if(thornWallDamageTrigger > 20)
                 {
-                    // This assignment is overwritten on the next line, so after a melee the boss
-                    // always returns to Follow.
                     state = State.Naked_Jump_To_Stage;
                 }
-                    //reset melee time and follow again
+                else //reset melee time and follow again
                     state = State.Naked_Follow;
                 meleeTime = meleeTimeDefault;
 
