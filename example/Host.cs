@@ -334,6 +334,137 @@ public static class Host
         return thorn;
     }
 
+    /// <summary>
+    /// The prefabs that the boss stage's scripts load: the smash warnings (an animated child 0), the
+    /// heart, thorns, smoke, cactus, poison flower, crater, ginseng and the boss's liquid drop.
+    /// </summary>
+    public static void RegisterBossStagePrefabs()
+    {
+        foreach (string name in new[] { "GroundPoundWarning", "BossGroundPoundWarning" })
+        {
+            GameObject warning = Make(name, Vector3.zero);
+            Animated(warning.transform, 6f);
+            warning.AddComponent<WarningScript>();
+            Resources.Register(name, warning);
+        }
+        GameObject heart = Make("HeartGrp", Vector3.zero);
+        Circle(heart, 1f, true);
+        Sprite(heart);
+        heart.AddComponent<collectableHealth>().hpToGive = 20;
+        Resources.Register("HeartGrp", heart);
+        Resources.Register("FlowerThorns", Thorn(Vector3.zero).gameObject);
+        Resources.Register("Summon_Smoke", Effect("Summon_Smoke"));
+        foreach (string name in new[] { "Cactus", "Poison_Flower" })
+        {
+            GameObject placeholder = Make(name, Vector3.zero, null, "Enemy");
+            Sprite(placeholder, 3f, 3f);
+            Resources.Register(name, placeholder);
+        }
+        GameObject crater = Make("Ginseng_Crater", Vector3.zero);
+        Sprite(crater, 8f, 4f);
+        crater.AddComponent<Crater_Behavior>().destroyTimer = 2f;
+        Resources.Register("Ginseng_Crater", crater);
+        Resources.Register("Ginseng", Ginseng(Vector3.zero).gameObject);
+        GameObject liquid = Make("BossLiquid", Vector3.zero);
+        Body(liquid);
+        Circle(liquid, 0.5f);
+        Sprite(liquid);
+        liquid.AddComponent<liquid_Behavior>().colliderTimer = 0.5f;
+        Resources.Register("BossLiquid", liquid);
+    }
+
+    /// <summary>A ginseng: the animated sprite (child 0), burrow trail (child 1), hidden crater (child 2) and hp bar.</summary>
+    public static Ginseng_Behavior Ginseng(Vector3 position)
+    {
+        GameObject go = Make("Ginseng", position, null, "Enemy");
+        go.layer = EnemyLayer;
+        Body(go, true);
+        Circle(go, 1.5f);
+        Audio(go, null);
+        Animated(go.transform, 3f);
+        Make("BurrowTrail", position, go.transform).AddComponent<ParticleSystem>();
+        Hidden("Crater", go.transform);
+        GameObject slider = Make("HpBar", position + new Vector3(0f, 3f, 0f), go.transform);
+        slider.AddComponent<Slider>().maxValue = 100f;
+        Ginseng_Behavior ginseng = go.AddComponent<Ginseng_Behavior>();
+        ginseng.slider = slider;
+        ginseng.followSpeed = 4f;
+        ginseng.detectionDistance = 12f;
+        ginseng.chaseDetectDistance = 16f;
+        ginseng.chaseAttackDistance = 4f;
+        ginseng.smashTimer = ginseng.smashCooldownTimer = 1f;
+        ginseng.chaseSmashTimer = ginseng.chaseSmashCooldownTimer = 0.5f;
+        ginseng.pointsOnDeath = 300;
+        ginseng.ginsengChaseSound = new AudioClip("ginsengChase", 1f);
+        ginseng.ginsengDieSound = new AudioClip("ginsengDie", 2f);
+        ginseng.ginsengSmashSound = new AudioClip("ginsengSmash", 0.5f);
+        ginseng.ginsengSlowDown = new AudioClip("ginsengSlowDown", 0.5f);
+        return ginseng;
+    }
+
+    /// <summary>
+    /// The boss stage around the boss at a position: the boss (animated sprite as child 0), "Boss_Web",
+    /// its health bar, the named spawn spots, landing spot (the boss's own place), "SummonWallPos"
+    /// above it, the five ginseng spots, and the prefabs its scripts load.
+    /// </summary>
+    public static BossBehavior Boss(Vector3 position)
+    {
+        RegisterBossStagePrefabs();
+        string[] names = { "Proj Spawn1", "Proj Spawn2", "Proj Spawn3", "Spawn1", "Spawn2", "Spawn3", "Spawn4",
+            "Flower_Spawn01", "Flower_Spawn02", "Flower_Spawn03", "Flower_Spawn04", "DefaultLandSpot", "SummonWallPos" };
+        float[] x = { -4f, 0f, 4f, -12f, -6f, 6f, 12f, -16f, -8f, 8f, 16f, 0f, 0f };
+        float[] y = { -3f, -4f, -3f, -8f, -10f, -10f, -8f, -14f, -14f, -14f, -14f, 0f, 6f };
+        for (int i = 0; i < names.Length; i++) Make(names[i], position + new Vector3(x[i], y[i], 0f));
+        Make("Boss_Web", position).AddComponent<Animator>();
+
+        GameObject go = Make("Boss", position, null, "Enemy");
+        go.layer = EnemyLayer;
+        Body(go, true);
+        Circle(go, 2f);
+        Audio(go, null);
+        Animated(go.transform, 6f);
+        BossBehavior boss = go.AddComponent<BossBehavior>();
+        boss.healthBar = Make("BossHealthBar", Vector3.zero).AddComponent<Slider>();
+        boss.healthBar.maxValue = 100f;
+        boss.ginsengSpawnPos = new GameObject[5];
+        for (int i = 0; i < 5; i++) boss.ginsengSpawnPos[i] = Make("GinsengSpawn" + i, position + new Vector3(i * 10f - 20f, -30f, 0f));
+        boss.shootTime = boss.spawnSmokeTime = boss.summonTime = 0.5f;
+        boss.summonTriggerRange = 10f;
+        boss.AOETime = 1f;
+        boss.jumpTime = 0.5f;
+        boss.landTime = boss.landCoolDown = 1f;
+        boss.followSpeed = 3f;
+        boss.dashSpeed = 10f;
+        boss.dashRange = 6f;
+        boss.dashDuration = 0.5f;
+        boss.meleeRange = 3f;
+        boss.MeleeSound = new AudioClip("bossMelee", 0.5f);
+        boss.JumpSound = new AudioClip("bossJump", 0.5f);
+        boss.LandingSound = new AudioClip("bossLanding", 0.5f);
+        boss.DeathSound = new AudioClip("bossDeath", 0.5f);
+        boss.RetreatSound = new AudioClip("bossRetreat", 0.5f);
+        boss.FollowSound = new AudioClip("bossFollow", 0.5f);
+        boss.TauntSound = new AudioClip("bossTaunt", 0.5f);
+        return boss;
+    }
+
+    /// <summary>An animated sprite child of a given size.</summary>
+    static Animator Animated(Transform parent, float size)
+    {
+        GameObject sprite = Make("Sprite", parent.position, parent);
+        Sprite(sprite, size, size);
+        return sprite.AddComponent<Animator>();
+    }
+
+    /// <summary>The boss's first stage, seen at the stage's start: a body with its animated sprite as child 0.</summary>
+    public static BossStageOne BossStageOne(Vector3 position)
+    {
+        GameObject go = Make("BossStageOne", position);
+        Body(go);
+        Animated(go.transform, 6f);
+        return go.AddComponent<BossStageOne>();
+    }
+
     /// <summary>Points the mouse at a spot in the world, through the main camera's view.</summary>
     public static void AimAt(Vector3 world)
     {

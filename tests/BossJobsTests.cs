@@ -1,0 +1,279 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class BossJobsTests
+{
+    static bool Until(Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds && !done(); t += 1f / 60f) Engine.Step();
+        return done();
+    }
+
+    static Transform[] Clones(string prefab)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == prefab + "(Clone)").ToArray();
+    }
+
+    static Vector3 Spot(string name)
+    {
+        return GameObject.Find(name).transform.position;
+    }
+
+    static Ginseng_Behavior GinsengStage(Vector3 at)
+    {
+        Host.Level(Vector3.zero);
+        Host.RegisterBossStagePrefabs();
+        return Host.Ginseng(at);
+    }
+
+    [Fact]
+    public void J14_GinsengWithALivingPartnerGroundSmashesWithWarningAndCraterThenIdlesWhenThePlayerLeaves()
+    {
+        Host.Reset();
+        Ginseng_Behavior ginseng = GinsengStage(new Vector3(8f, 0f, 0f));
+        Ginseng_Behavior partner = Host.Ginseng(new Vector3(40f, 0f, 0f));
+        ginseng.partner = partner.transform;
+        partner.partner = ginseng.transform;
+        Animator animator = ginseng.transform.GetChild(0).GetComponent<Animator>();
+        GameObject crater = ginseng.transform.GetChild(2).gameObject;
+
+        Assert.True(Until(() => animator.GetInteger("State") == 1, 0.1f));
+        Assert.Equal(Ginseng_Behavior.State.GroundSmash, ginseng.state);
+        Assert.Equal(0.333f, animator.speed);
+        Assert.Equal(0.333f, GameObject.Find("GroundPoundWarning(Clone)").transform.GetChild(0).GetComponent<Animator>().speed);
+        Assert.Equal(1f, ginseng.transform.localScale.x);
+
+        Engine.Run(1.05f);
+        Assert.Equal(Ginseng_Behavior.State.GroundSmashEnd, ginseng.state);
+        Assert.True(crater.activeSelf);
+        AudioSource audio = ginseng.GetComponent<AudioSource>();
+        Assert.True(audio.isPlaying && audio.clip == ginseng.ginsengSmashSound);
+
+        // The player walks out of detectionDistance before the crater's cool-down ends.
+        Input.SetAxis("Horizontal", -1f);
+        Engine.Run(0.5f);
+        Input.SetAxis("Horizontal", 0f);
+        Engine.Run(0.6f);
+        Assert.False(crater.activeSelf);
+        Assert.Equal(Ginseng_Behavior.State.Idle, ginseng.state);
+    }
+
+    [Fact]
+    public void J14_GinsengAloneChasesWithTrailAndSoundSmashesCloseAndIdlesWhenThePlayerRunsPast()
+    {
+        Host.Reset();
+        Ginseng_Behavior ginseng = GinsengStage(new Vector3(10f, 0f, 0f));
+        AudioSource audio = ginseng.GetComponent<AudioSource>();
+        Engine.Run(0.1f);
+        float x = ginseng.transform.position.x;
+        Engine.Run(0.5f);
+        Assert.Equal(Ginseng_Behavior.State.Chase, ginseng.state);
+        Assert.Equal(x - 0.5f * ginseng.followSpeed, ginseng.transform.position.x, 0.05f);
+        Assert.True(ginseng.transform.GetChild(1).GetComponent<ParticleSystem>().emitted >= 9);
+        Assert.True(audio.isPlaying && audio.clip == ginseng.ginsengChaseSound);
+
+        Assert.True(Until(() => ginseng.state == Ginseng_Behavior.State.ChaseSmash, 2f));
+        Assert.True(ginseng.GetDistance() < ginseng.chaseAttackDistance);
+        Engine.Step();
+        Assert.NotNull(GameObject.Find("GroundPoundWarning(Clone)"));
+        Assert.Equal(1f, ginseng.transform.GetChild(0).GetComponent<Animator>().speed);
+        Engine.Run(0.5f);
+        Assert.Equal(Ginseng_Behavior.State.ChaseSmashEnd, ginseng.state);
+        Assert.True(ginseng.transform.GetChild(2).gameObject.activeSelf);
+        Assert.True(audio.isPlaying && audio.clip == ginseng.ginsengSlowDown);
+
+        // The player runs past it to the right, out of chaseDetectDistance.
+        Input.SetAxis("Horizontal", 1f);
+        Engine.Run(0.8f);
+        Assert.Equal(Ginseng_Behavior.State.Idle, ginseng.state);
+        Assert.Equal(-1f, ginseng.transform.localScale.x);
+    }
+
+    [Fact]
+    public void J14_TheSuckDrainsAGinsengToDeathWhichGivesOneHeartAndOneGrantOfPoints()
+    {
+        Host.Reset();
+        Ginseng_Behavior ginseng = GinsengStage(new Vector3(0f, 10f, 0f));
+        ginseng.Hp = 2f;
+        Host.AimAt(ginseng.transform.position);
+        Input.SetKey(KeyCode.Mouse1, true);
+        Engine.Run(0.6f);
+        float hp = ginseng.Hp;
+        Engine.Run(0.5f);
+        Assert.Equal(hp - 0.5f * UnityEngine.Object.FindObjectOfType<_UpgradeManager>().playerDMG, ginseng.Hp, 0.03f);
+        Assert.True(ginseng.slider.activeSelf);
+        Assert.Equal(ginseng.Hp * 50f, ginseng.slider.GetComponent<Slider>().value, 0.01f);
+
+        Assert.True(Until(() => ginseng.state == Ginseng_Behavior.State.Death, 2f));
+        Engine.Run(0.5f);
+        Input.SetKey(KeyCode.Mouse1, false);
+        AudioSource audio = ginseng.GetComponent<AudioSource>();
+        Assert.True(audio.isPlaying && audio.clip == ginseng.ginsengDieSound);
+        Engine.Run(98f, 0.5f);
+        Assert.True(ginseng);
+        Assert.Equal(0, ScoreManager.score);
+        Engine.Run(2f, 0.5f);
+        Assert.False(ginseng);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<collectableHealth>());
+        Assert.Equal(ginseng.pointsOnDeath, ScoreManager.score);
+    }
+
+    [Fact]
+    public void J16_CocoonShootsThornsSummonsCactiNearThePlayerAndEveryAOEOfFlowersLastsAOETime()
+    {
+        Host.Reset();
+        Host.Level(new Vector3(-4f, 0f, 0f));
+        BossBehavior boss = Host.Boss(new Vector3(0f, 14f, 0f));
+        SpriteRenderer sprite = boss.transform.GetChild(0).GetComponent<SpriteRenderer>();
+        Engine.Run(0.55f);
+        Vector3 thorn = Clones("FlowerThorns").Single().position;
+        Assert.Contains(thorn, new[] { Spot("Proj Spawn1"), Spot("Proj Spawn2"), Spot("Proj Spawn3") });
+        Assert.Equal(0f, boss.transform.localRotation.eulerAngles.y, 0.01f);
+
+        // The player walks up within summonTriggerRange, to the boss's right.
+        Input.SetAxis("Horizontal", 1f);
+        Input.SetAxis("Vertical", 1f);
+        Engine.Run(0.2f);
+        Input.SetAxis("Horizontal", 0f);
+        Input.SetAxis("Vertical", 0f);
+        Assert.Equal(BossBehavior.State.Cocoon_Summon_Minions, boss.state);
+        Assert.Equal(180f, boss.transform.localRotation.eulerAngles.y, 0.01f);
+        Assert.True(Until(() => Clones("Summon_Smoke").Length == 2, 0.6f));
+        Assert.Empty(Clones("Cactus"));
+        Assert.True(Until(() => Clones("Cactus").Length == 2, 0.6f));
+        Assert.Equal(new[] { Spot("Spawn2"), Spot("Spawn3") }, Clones("Cactus").Select(t => t.position));
+
+        // Back out of range, then the suck: over 25 damage brings the AOE, each time for AOETime.
+        Input.SetAxis("Vertical", -1f);
+        Engine.Run(0.2f);
+        Input.SetAxis("Vertical", 0f);
+        Host.AimAt(boss.transform.position);
+        Input.SetKey(KeyCode.Mouse1, true);
+        Engine.Run(1f);
+        Animator web = GameObject.Find("Boss_Web").GetComponent<Animator>();
+        Assert.True(web.GetBool("Damaged"));
+        Assert.Equal(boss.bossHp, web.GetFloat("HP"));
+        Assert.Equal(boss.bossHp, boss.healthBar.value);
+        Assert.Equal(0f, sprite.color.g);
+        for (int aoe = 1; aoe <= 2; aoe++)
+        {
+            Assert.True(Until(() => boss.state == BossBehavior.State.Cocoon_AOE, 6f));
+            float start = Time.time;
+            Engine.Step();
+            Assert.Equal(4 * aoe, Clones("Poison_Flower").Length);
+            Assert.True(Until(() => boss.state != BossBehavior.State.Cocoon_AOE, 2f));
+            Assert.Equal(boss.AOETime, Time.time - start, 0.05f);
+        }
+        Assert.Equal(new[] { 1, 2, 3, 4 }.Select(i => Spot("Flower_Spawn0" + i)), Clones("Poison_Flower").Take(4).Select(t => t.position));
+
+        // Each red tint lasts 0.2 s after the last hit, the first and a later one.
+        for (int tint = 1; tint <= 2; tint++)
+        {
+            Input.SetKey(KeyCode.Mouse1, false);
+            Engine.Run(0.15f);
+            Assert.Equal(0f, sprite.color.g);
+            Engine.Run(0.15f);
+            Assert.Equal(255f, sprite.color.g);
+            Input.SetKey(KeyCode.Mouse1, true);
+            Engine.Run(0.1f);
+        }
+    }
+
+    [Fact]
+    public void J16_UnderFiveHpTheBossGoesNakedFollowsDashesMeleesRetreatsSummonsGinsengAndJumpsOnThePlayer()
+    {
+        Host.Reset();
+        PlayerController player = Host.Level(Vector3.zero);
+        BossBehavior boss = Host.Boss(new Vector3(0f, 14f, 0f));
+        boss.bossHp = 6f;
+        CameraPlayer camera = GameObject.Find("Main Camera").GetComponent<CameraPlayer>();
+        // Drops sucked past the player settle 0.5 s after they are sprayed, or vanish on this wall.
+        GameObject wall = Host.Make("Wall", new Vector3(0f, -19.5f, 0f), null, "Wall");
+        Host.Box(wall, new Vector2(4f, 1f));
+        Host.AimAt(boss.transform.position);
+        Input.SetKey(KeyCode.Mouse1, true);
+        Assert.True(Until(() => boss.state == BossBehavior.State.Cocoon_To_Naked, 0.5f));
+        float hp = boss.bossHp;
+        Engine.Run(0.3f);
+        Assert.Equal(hp, boss.bossHp);
+        Assert.True(boss.transform.position.y > 50f);
+        Assert.True(Until(() => Clones("Ginseng_Crater").Length == 1, 2f));
+        Assert.Equal(Spot("DefaultLandSpot").y, boss.transform.position.y, 0.05f);
+        Assert.True(camera.shakeDuration > 0.9f);
+        Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Follow, 2f));
+        Assert.Equal(100f, boss.bossHp);
+
+        // Follow at followSpeed, then a dash from dashRange brings the melee, whose crater comes at 0.8 s.
+        float y = boss.transform.position.y;
+        Engine.Run(1f);
+        Assert.Equal(y - boss.followSpeed, boss.transform.position.y, 0.2f);
+        Assert.InRange(Clones("BossLiquid").Length, 8, 10);
+        Assert.Contains(Clones("BossLiquid"), t => t.localScale.x == -1f);
+        Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Melee, 2f));
+        // Not yet over 20 damage since landing, but over it when the melee ends: the boss retreats straight from it.
+        Assert.InRange(boss.thornWallDamageTrigger, 10f, 20f);
+        float start = Time.time;
+        Assert.True(Until(() => Clones("Ginseng_Crater").Length == 1, 1.3f));
+        Assert.Equal(1.2f, Time.time - start, 0.05f);
+        Assert.False(Clones("Ginseng_Crater")[0].GetComponent<SpriteRenderer>().enabled);
+        Assert.True(Until(() => boss.state != BossBehavior.State.Naked_Melee, 1f));
+        Assert.Equal(BossBehavior.State.Naked_Jump_To_Stage, boss.state);
+        Input.SetKey(KeyCode.Mouse1, false);
+
+        Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Summon_Ginseng, 4f));
+        Assert.Equal(Spot("SummonWallPos"), boss.transform.position);
+        Assert.True(Until(() => Clones("Summon_Smoke").Length == 2, 1f));
+        Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Jump_To_Player, 1f));
+        Ginseng_Behavior[] pair = UnityEngine.Object.FindObjectsOfType<Ginseng_Behavior>();
+        Assert.Equal(2, pair.Length);
+        Assert.Equal(pair[1].transform, pair[0].partner);
+        Assert.Equal(pair[0].transform, pair[1].partner);
+
+        // The boss lands where it last saw the player while it rose.
+        Input.SetAxis("Horizontal", -1f);
+        Engine.Run(0.2f);
+        Input.SetAxis("Horizontal", 0f);
+        Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Follow, 3f));
+        Assert.Equal(player.transform.position.x, boss.transform.position.x, 0.05f);
+
+        liquid_Behavior[] drops = UnityEngine.Object.FindObjectsOfType<liquid_Behavior>();
+        Assert.NotEmpty(drops);
+        Assert.All(drops, d => Assert.False(d.GetComponent<CircleCollider2D>().enabled));
+        Assert.All(drops, d => Assert.Equal(Vector2.zero, d.GetComponent<Rigidbody2D>().velocity));
+        Assert.All(drops, d => Assert.True(d.transform.position.y > -18.5f));
+    }
+
+    [Fact]
+    public void J16_BelowZeroHpTheBossDiesAndGoalLoadsAfterDeadTimeWhileTheStageOneIntroRisesAway()
+    {
+        Host.Reset();
+        Host.Level(Vector3.zero);
+        BossBehavior boss = Host.Boss(new Vector3(0f, 14f, 0f));
+        boss.state = BossBehavior.State.Naked_Follow;
+        boss.bossHp = 1f;
+        BossStageOne intro = Host.BossStageOne(new Vector3(30f, 0f, 0f));
+        Animator introAnimator = intro.transform.GetChild(0).GetComponent<Animator>();
+        Host.AimAt(boss.transform.position);
+        Input.SetKey(KeyCode.Mouse1, true);
+        Assert.True(Until(() => boss.state == BossBehavior.State.Naked_To_Dead, 0.5f));
+        Input.SetKey(KeyCode.Mouse1, false);
+        Engine.Run(0.6f);
+        Assert.Equal(4, boss.transform.GetChild(0).GetComponent<Animator>().GetInteger("State"));
+        AudioSource audio = boss.GetComponent<AudioSource>();
+        Assert.True(audio.isPlaying && audio.clip == boss.DeathSound);
+
+        Engine.Run(3.4f - Time.time);
+        Assert.Equal(0, introAnimator.GetInteger("State"));
+        Assert.Equal(0f, intro.transform.position.y);
+        Engine.Run(0.2f);
+        Assert.Equal(1, introAnimator.GetInteger("State"));
+        Assert.True(intro.transform.position.y > 0f);
+        Assert.True(Until(() => !intro, 1f));
+        Assert.True(boss);
+        Assert.True(Until(() => SceneManager.GetActiveScene().name == "Goal", 1.5f));
+    }
+}
