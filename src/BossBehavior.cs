@@ -208,6 +208,7 @@ public class BossBehavior : MonoBehaviour
         positionInSky = new Vector3(defaultLandSpot.transform.position.x, transform.position.y + 100f, transform.position.z);
 
         //Damage Color
+        damageColorTimeFixed = damageColorTime;
         renderers = this.gameObject.GetComponentsInChildren(typeof(SpriteRenderer));
         // Starts the coroutine for whatever state is set in the Inspector.
         NextState();
@@ -237,7 +238,7 @@ public class BossBehavior : MonoBehaviour
             }
             //Timer For Color Back Using Counter
             damageColorTime -= Time.deltaTime;
-            // damageColorTimeFixed is never assigned, so this resets the tint timer to 0.
+            // Resets the tint timer to its starting 0.2 s for the next hit.
             if(damageColorTime < 0)
             {
                 damageColorTime = damageColorTimeFixed;
@@ -398,8 +399,7 @@ public class BossBehavior : MonoBehaviour
         NextState();
     }
     /// <summary>
-    /// AOETime is never restored from AOETimeDefault, so after the first AOE it stays negative and
-    /// later AOE visits leave on their first frame.
+    /// AOETime is restored from AOETimeDefault when the AOE ends, so every AOE lasts as long.
     /// </summary>
     IEnumerator Cocoon_AOEState()
     {
@@ -422,6 +422,7 @@ public class BossBehavior : MonoBehaviour
             if (AOETime < 0)
             {
                 flowersTF = false;
+                AOETime = AOETimeDefault;
                 // At exactly summonTriggerRange neither branch applies, so the AOE continues.
                 if(GetDistance() > summonTriggerRange)
                 {
@@ -597,11 +598,9 @@ public class BossBehavior : MonoBehaviour
                 //Jump to stage if hit enough times
                 if(thornWallDamageTrigger > 20)
                 {
-                    // This assignment is overwritten on the next line, so after a melee the boss
-                    // always returns to Follow.
                     state = State.Naked_Jump_To_Stage;
                 }
-                    //reset melee time and follow again
+                else //reset melee time and follow again
                     state = State.Naked_Follow;
                 meleeTime = meleeTimeDefault;
 
