@@ -749,6 +749,22 @@ public static class Host
         return go.AddComponent<BossStageOne>();
     }
 
+    /// <summary>Presses a virtual button for one frame.</summary>
+    public static void Press(string button)
+    {
+        Input.SetButton(button, true);
+        Engine.Step();
+        Input.SetButton(button, false);
+    }
+
+    /// <summary>Presses a key for one frame.</summary>
+    public static void Tap(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+    }
+
     /// <summary>Points the mouse at a spot in the world, through the main camera's view.</summary>
     public static void AimAt(Vector3 world)
     {

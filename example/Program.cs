@@ -63,9 +63,7 @@ public static class Program
         Until(() => false, 0.5f);
 
         // Backspace: respawn at the checkpoint.
-        Input.SetKey(KeyCode.Backspace, true);
-        Engine.Step();
-        Input.SetKey(KeyCode.Backspace, false);
+        Host.Tap(KeyCode.Backspace);
         Until(() => false, 2f);
         Report("run over");
         return 0;

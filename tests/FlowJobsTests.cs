@@ -28,13 +28,6 @@ public class FlowJobsTests
         Assert.Equal(scene, Active);
     }
 
-    static void Press(string button)
-    {
-        Input.SetButton(button, true);
-        Engine.Step();
-        Input.SetButton(button, false);
-    }
-
     [Fact]
     public void J1_LogosFadeInAndOutOnTheTimelineThenMainMenuLoadsAndAnyKeySkips()
     {
@@ -162,14 +155,14 @@ public class FlowJobsTests
         Engine.Run(2f);
         PauseMenu menu = Object.FindObjectOfType<PauseMenu>();
 
-        Press("Pause");
+        Host.Press("Pause");
         Assert.True(menu.pausedUI.activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        Press("Pause");
+        Host.Press("Pause");
         Assert.False(menu.pausedUI.activeSelf);
         Assert.Equal(1f, Time.timeScale);
 
-        Press("Pause");
+        Host.Press("Pause");
         menu.Resume();
         Engine.Step();
         Assert.False(menu.pausedUI.activeSelf);

@@ -78,13 +78,6 @@ public class WorldJobsTests
         Assert.True(release.GetComponent<AudioSource>().isPlaying);
     }
 
-    static void Press(string button)
-    {
-        Input.SetButton(button, true);
-        Engine.Step();
-        Input.SetButton(button, false);
-    }
-
     [Fact]
     public void J18_AtAFireAccessUpgradeOpensTheShopWhereScoreBuysUpgradesUntilResume()
     {
@@ -96,7 +89,7 @@ public class WorldJobsTests
         HealthManager health = Object.FindObjectOfType<HealthManager>();
         SpriteRenderer keyboardPrompt = fire.transform.parent.GetChild(4).GetComponent<SpriteRenderer>();
         Engine.Run(0.1f);
-        Press("Access Upgrade");
+        Host.Press("Access Upgrade");
         Assert.False(shop.upgradeCanvas.activeSelf);
 
         player.transform.position = fire.transform.position;
@@ -104,7 +97,7 @@ public class WorldJobsTests
         Assert.True(fire.checkPlayer && keyboardPrompt.enabled);
         Assert.Equal(fire.gameObject, shop.fireCheckplayer);
         ScoreManager.score = 3500;
-        Press("Access Upgrade");
+        Host.Press("Access Upgrade");
         Assert.True(shop.upgradeCanvas.activeSelf && shop.isUpgradeOn);
         Assert.Equal(0f, Time.timeScale);
 
@@ -155,27 +148,20 @@ public class WorldJobsTests
         Assert.True(fire.transform.parent.GetChild(5).GetComponent<SpriteRenderer>().enabled);
         Assert.False(fire.transform.parent.GetChild(4).GetComponent<SpriteRenderer>().enabled);
 
-        Press("Access Upgrade");
+        Host.Press("Access Upgrade");
         Assert.True(shop.upgradeCanvas.activeSelf);
         Assert.Equal(shop.upgradeCanvas.transform.GetChild(0).gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
-        Press("Access Upgrade");
+        Host.Press("Access Upgrade");
         Assert.False(shop.upgradeCanvas.activeSelf || shop.isUpgradeOn);
         Assert.Equal(1f, Time.timeScale);
 
         Engine.Run(0.1f);
-        Press("Access Upgrade");
+        Host.Press("Access Upgrade");
         Assert.True(shop.upgradeCanvas.activeSelf);
-        Press("Pause");
-        Press("Pause");
+        Host.Press("Pause");
+        Host.Press("Pause");
         Assert.False(shop.upgradeCanvas.activeSelf || shop.isUpgradeOn);
         Assert.Equal(1f, Time.timeScale);
-    }
-
-    static void Tap(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
     }
 
     [Fact]
@@ -193,7 +179,7 @@ public class WorldJobsTests
         Engine.Step();
 
         // One letter per 0.1 s (0.05 while Return is held, as on the press frame).
-        Tap(KeyCode.Return);
+        Host.Tap(KeyCode.Return);
         Assert.Equal("H", text.text);
         Engine.Run(0.3f);
         Assert.Equal("Hell", text.text);
@@ -213,11 +199,11 @@ public class WorldJobsTests
         Assert.True(dialogue.EndIcon.activeSelf);
 
         // Return after the last ends it; the next Return starts it again.
-        Tap(KeyCode.Return);
+        Host.Tap(KeyCode.Return);
         Assert.Equal("", text.text);
         Assert.False(dialogue.EndIcon.activeSelf);
         Engine.Run(0.2f);
-        Tap(KeyCode.Return);
+        Host.Tap(KeyCode.Return);
         Assert.Equal("H", text.text);
     }
 
