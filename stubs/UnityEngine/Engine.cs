@@ -195,10 +195,7 @@ namespace UnityEngine
             object[] args = method.GetParameters().Length == 1 ? new[] { argument } : null;
             try
             {
-                object result = method.Invoke(target, args);
-                if (result is IEnumerator && method.ReturnType == typeof(IEnumerator) && name == "Start")
-                    StartRoutine(target, (IEnumerator)result);
-                return result;
+                return method.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {

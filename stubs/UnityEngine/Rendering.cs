@@ -35,17 +35,20 @@ namespace UnityEngine
         public bool enabled = true;
         [System.NonSerialized] bool wasVisible;
 
-        public bool isVisible
+        public bool isVisible { get { return SeenBy(Camera.main); } }
+
+        bool SeenBy(Camera camera)
         {
-            get { Camera camera = Camera.main; return camera != null && gameObject.activeInHierarchy && camera.Sees(transform.position); }
+            return camera != null && gameObject.activeInHierarchy && camera.Sees(transform.position);
         }
 
         /// <summary>Sends OnBecameInvisible to a renderer's object when it leaves the view.</summary>
         internal static void CheckVisibility()
         {
+            Camera camera = Camera.main;
             foreach (Renderer renderer in Object.FindObjectsOfType<Renderer>())
             {
-                bool visible = renderer.enabled && renderer.isVisible;
+                bool visible = renderer.enabled && renderer.SeenBy(camera);
                 if (renderer.wasVisible && !visible) Engine.SendToObject(renderer.gameObject, "OnBecameInvisible", null);
                 renderer.wasVisible = visible;
             }
