@@ -330,12 +330,12 @@ public static class Host
     }
 
     /// <summary>
-    /// An infected plant: its heavy body (dynamic, so that walls turn it as in Unity), its sight
-    /// circle as child 1, its hp bar and particles.
+    /// An enemy's heavy body (dynamic, so that walls turn it as in Unity) with its sprite as child 0,
+    /// its sight circle as child 1 and its hp bar as child 2.
     /// </summary>
-    public static InfectedBehavior Infected(Vector3 position, float sightRadius = 15f)
+    static GameObject Creature(string name, string tag, Vector3 position, float sightRadius)
     {
-        GameObject go = Make("Infected", position, null, "Enemy");
+        GameObject go = Make(name, position, null, tag);
         go.layer = EnemyLayer;
         Body(go).mass = 100f;
         Circle(go, 2f);
@@ -343,10 +343,16 @@ public static class Host
         GameObject sight = Make("Sight", position, go.transform);
         sight.layer = SightLayer;
         Circle(sight, sightRadius, true);
-        GameObject slider = Make("HpBar", position + new Vector3(0f, 3f, 0f), go.transform);
-        slider.AddComponent<Slider>().maxValue = 100f;
+        Make("HpBar", position + new Vector3(0f, 3f, 0f), go.transform).AddComponent<Slider>().maxValue = 100f;
+        return go;
+    }
+
+    /// <summary>An infected plant: a creature with its particles.</summary>
+    public static InfectedBehavior Infected(Vector3 position, float sightRadius = 15f)
+    {
+        GameObject go = Creature("Infected", "Enemy", position, sightRadius);
         InfectedBehavior infected = go.AddComponent<InfectedBehavior>();
-        infected.slider = slider;
+        infected.slider = go.transform.GetChild(2).gameObject;
         infected.particles = Make("Particles", position, go.transform).AddComponent<ParticleSystem>();
         infected.speed = 2f;
         infected.patrolSpeed = 1;
@@ -457,27 +463,14 @@ public static class Host
         return box;
     }
 
-    /// <summary>
-    /// A cactus: its heavy body, its animated sprite as child 0, its sight circle as child 1, its hp
-    /// bar and its chase and die clips.
-    /// </summary>
+    /// <summary>A cactus: a creature whose sprite is animated, with its chase and die clips.</summary>
     public static CactusBehavior Cactus(Vector3 position, float sightRadius = 15f)
     {
-        GameObject go = Make("Cactus", position, null, "Cactus");
-        go.layer = EnemyLayer;
-        Body(go).mass = 100f;
-        Circle(go, 2f);
-        GameObject sprite = Make("Sprite", position, go.transform);
-        Sprite(sprite, 4f, 4f);
-        sprite.AddComponent<Animator>();
-        GameObject sight = Make("Sight", position, go.transform);
-        sight.layer = SightLayer;
-        Circle(sight, sightRadius, true);
-        GameObject slider = Make("HpBar", position + new Vector3(0f, 3f, 0f), go.transform);
-        slider.AddComponent<Slider>().maxValue = 100f;
+        GameObject go = Creature("Cactus", "Cactus", position, sightRadius);
+        go.transform.GetChild(0).gameObject.AddComponent<Animator>();
         Audio(go, null);
         CactusBehavior cactus = go.AddComponent<CactusBehavior>();
-        cactus.slider = slider;
+        cactus.slider = go.transform.GetChild(2).gameObject;
         cactus.chargeSpeed = 30;
         cactus.escapeSpeed = 30f;
         cactus.pointsOnDeath = 200;
