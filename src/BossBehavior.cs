@@ -896,11 +896,12 @@ public class BossBehavior : MonoBehaviour
                         randomLiquidDirection = Random.Range(0, 2);
                         if (randomLiquidDirection == 0)
                         {
-                            Instantiate(Resources.Load("BossLiquid"), transform.position, Quaternion.identity);
+                            Instantiate(Resources.Load("BossLiquid"), transform.position, Quaternion.identity).name = "BossLiquid";
                         }
                         else
                         {
                             GameObject leftToRightKB = Instantiate(Resources.Load("BossLiquid"), transform.position, Quaternion.identity) as GameObject;
+                            leftToRightKB.name = "BossLiquid";
                             // Negative x scale mirrors the liquid so it goes the other way.
                             leftToRightKB.transform.localScale = new Vector3(-1, 1, 1);
                         }

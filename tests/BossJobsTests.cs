@@ -211,8 +211,12 @@ public class BossJobsTests
         float y = boss.transform.position.y;
         Engine.Run(1f);
         Assert.Equal(y - boss.followSpeed, boss.transform.position.y, 0.2f);
-        Assert.InRange(Clones("BossLiquid").Length, 8, 10);
-        Assert.Contains(Clones("BossLiquid"), t => t.localScale.x == -1f);
+        // The drops the boss sprays into the suck are pulled in with the gentle force, 900 rather than 2500.
+        liquid_Behavior[] sprayed = UnityEngine.Object.FindObjectsOfType<liquid_Behavior>();
+        Assert.InRange(sprayed.Length, 8, 10);
+        Assert.Contains(sprayed, d => d.transform.localScale.x == -1f);
+        Assert.Contains(sprayed, d => Math.Abs(d.GetComponent<Rigidbody2D>().velocity.magnitude - 18f) < 0.01f);
+        Assert.DoesNotContain(sprayed, d => d.GetComponent<Rigidbody2D>().velocity.magnitude > 18.01f);
         Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Melee, 2f));
         // Not yet over 20 damage since landing, but over it when the melee ends: the boss retreats straight from it.
         Assert.InRange(boss.thornWallDamageTrigger, 10f, 20f);
