@@ -330,8 +330,8 @@ public static class Host
     }
 
     /// <summary>
-    /// An enemy's heavy body (dynamic, so that walls turn it as in Unity) with its sprite as child 0,
-    /// its sight circle as child 1 and its hp bar as child 2.
+    /// An enemy's heavy body (dynamic, so that walls turn it as in Unity) that hurts the player on
+    /// contact, with its sprite as child 0, its sight circle as child 1 and its hp bar as child 2.
     /// </summary>
     static GameObject Creature(string name, string tag, Vector3 position, float sightRadius)
     {
@@ -344,6 +344,7 @@ public static class Host
         sight.layer = SightLayer;
         Circle(sight, sightRadius, true);
         Make("HpBar", position + new Vector3(0f, 3f, 0f), go.transform).AddComponent<Slider>().maxValue = 100f;
+        go.AddComponent<HurtPlayerOnContact>().damageToGive = 10;
         return go;
     }
 
@@ -650,17 +651,24 @@ public static class Host
         Resources.Register("BossLiquid", liquid);
     }
 
-    /// <summary>A ginseng: the animated sprite (child 0), burrow trail (child 1), hidden crater (child 2) and hp bar.</summary>
+    /// <summary>
+    /// A ginseng, which hurts the player it touches: the animated sprite (child 0), burrow trail
+    /// (child 1), hidden crater that hurts the player in it (child 2) and hp bar.
+    /// </summary>
     public static Ginseng_Behavior Ginseng(Vector3 position)
     {
-        GameObject go = Make("Ginseng", position, null, "Enemy");
+        GameObject go = Make("Ginseng", position, null, "Ginseng");
         go.layer = EnemyLayer;
         Body(go, true);
-        Circle(go, 1.5f);
+        Circle(go, 1.5f, true);
         Audio(go, null);
         Animated(go.transform, 3f);
         Make("BurrowTrail", position, go.transform).AddComponent<ParticleSystem>();
-        Hidden("Crater", go.transform);
+        GameObject crater = Hidden("GinsengCrater", go.transform);
+        crater.tag = "GinsengCrater";
+        Circle(crater, 4f, true);
+        crater.AddComponent<HurtPlayerOnContact>().damageToGive = 20;
+        go.AddComponent<HurtPlayerOnContact>().damageToGive = 10;
         GameObject slider = Make("HpBar", position + new Vector3(0f, 3f, 0f), go.transform);
         slider.AddComponent<Slider>().maxValue = 100f;
         Ginseng_Behavior ginseng = go.AddComponent<Ginseng_Behavior>();

@@ -60,6 +60,12 @@ public class BossJobsTests
         Engine.Run(0.6f);
         Assert.False(crater.activeSelf);
         Assert.Equal(Ginseng_Behavior.State.Idle, ginseng.state);
+
+        // Walking into the ginseng hurts and knocks the player back.
+        Input.SetAxis("Horizontal", 1f);
+        Assert.True(Until(() => HealthManager.playerHealth < 100f, 1f));
+        Assert.Equal(90f, HealthManager.playerHealth);
+        Assert.True(GameObject.Find("Player").GetComponent<PlayerController>().knockBack);
     }
 
     [Fact]
@@ -85,11 +91,14 @@ public class BossJobsTests
         Assert.Equal(Ginseng_Behavior.State.ChaseSmashEnd, ginseng.state);
         Assert.True(ginseng.transform.GetChild(2).gameObject.activeSelf);
         Assert.True(audio.isPlaying && audio.clip == ginseng.ginsengSlowDown);
+        // Its crater, out to the player, hurts them.
+        Engine.Step();
+        Assert.Equal(80f, HealthManager.playerHealth);
 
-        // The player runs past it to the right, out of chaseDetectDistance.
+        // The player runs back and past it to the right, out of chaseDetectDistance.
         Input.SetAxis("Horizontal", 1f);
-        Engine.Run(0.8f);
-        Assert.Equal(Ginseng_Behavior.State.Idle, ginseng.state);
+        Transform player = GameObject.Find("Player").transform;
+        Assert.True(Until(() => player.position.x > ginseng.transform.position.x && ginseng.state == Ginseng_Behavior.State.Idle, 2.5f));
         Assert.Equal(-1f, ginseng.transform.localScale.x);
     }
 
