@@ -613,16 +613,18 @@ public static class Host
     }
 
     /// <summary>
-    /// The prefabs that the boss stage's scripts load: the smash warnings (an animated child 0), the
+    /// The prefabs that the boss stage's scripts load: the smash warnings (effects that last their
+    /// telegraph, with an animated child 0 and a marker that WarningScript removes at once), the
     /// heart, thorns, smoke, cactus, poison flower, crater, ginseng and the boss's liquid drop.
     /// </summary>
     public static void RegisterBossStagePrefabs()
     {
+        // The ginseng's smash winds up for its smashTimer, the boss's jump rises and lands in jumpTime + landTime.
         foreach (string name in new[] { "GroundPoundWarning", "BossGroundPoundWarning" })
         {
-            GameObject warning = Make(name, Vector3.zero);
+            GameObject warning = Effect(name, name == "GroundPoundWarning" ? 1f : 1.5f);
             Animated(warning.transform, 6f);
-            warning.AddComponent<WarningScript>();
+            Make("Marker", Vector3.zero, warning.transform).AddComponent<WarningScript>();
             Resources.Register(name, warning);
         }
         GameObject heart = Make("HeartGrp", Vector3.zero);

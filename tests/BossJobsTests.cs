@@ -44,10 +44,15 @@ public class BossJobsTests
         Assert.True(Until(() => animator.GetInteger("State") == 1, 0.1f));
         Assert.Equal(Ginseng_Behavior.State.GroundSmash, ginseng.state);
         Assert.Equal(0.333f, animator.speed);
-        Assert.Equal(0.333f, GameObject.Find("GroundPoundWarning(Clone)").transform.GetChild(0).GetComponent<Animator>().speed);
+        GameObject warning = GameObject.Find("GroundPoundWarning(Clone)");
+        Assert.Equal(0.333f, warning.transform.GetChild(0).GetComponent<Animator>().speed);
         Assert.Equal(1f, ginseng.transform.localScale.x);
 
-        Engine.Run(1.05f);
+        // The warning lasts the smash's telegraph.
+        Engine.Run(0.9f);
+        Assert.True(warning);
+        Engine.Run(0.15f);
+        Assert.False(warning);
         Assert.Equal(Ginseng_Behavior.State.GroundSmashEnd, ginseng.state);
         Assert.True(crater.activeSelf);
         AudioSource audio = ginseng.GetComponent<AudioSource>();
@@ -246,10 +251,11 @@ public class BossJobsTests
         Assert.Equal(pair[1].transform, pair[0].partner);
         Assert.Equal(pair[0].transform, pair[1].partner);
 
-        // The boss lands where it last saw the player while it rose.
+        // The boss lands where it last saw the player while it rose, its warning following them.
         Input.SetAxis("Horizontal", -1f);
         Engine.Run(0.2f);
         Input.SetAxis("Horizontal", 0f);
+        Assert.Equal(player.transform.position, Clones("BossGroundPoundWarning").Single().position);
         Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Follow, 3f));
         Assert.Equal(player.transform.position.x, boss.transform.position.x, 0.05f);
 
