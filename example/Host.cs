@@ -634,12 +634,8 @@ public static class Host
         Resources.Register("HeartGrp", heart);
         Resources.Register("FlowerThorns", Thorn(Vector3.zero).gameObject);
         Resources.Register("Summon_Smoke", Effect("Summon_Smoke"));
-        foreach (string name in new[] { "Cactus", "Poison_Flower" })
-        {
-            GameObject placeholder = Make(name, Vector3.zero, null, "Enemy");
-            Sprite(placeholder, 3f, 3f);
-            Resources.Register(name, placeholder);
-        }
+        Resources.Register("Cactus", Cactus(Vector3.zero).gameObject);
+        Resources.Register("Poison_Flower", Flower(Vector3.zero, 0.5f).gameObject);
         GameObject crater = Make("Ginseng_Crater", Vector3.zero);
         Sprite(crater, 8f, 4f);
         crater.AddComponent<Crater_Behavior>().destroyTimer = 2f;

@@ -137,10 +137,11 @@ public class BossJobsTests
     }
 
     [Fact]
-    public void J16_CocoonShootsThornsSummonsCactiNearThePlayerAndEveryAOEOfFlowersLastsAOETime()
+    public void J16_CocoonShootsThornsEveryAOEOfPuffingFlowersLastsAOETimeAndSummonedCactiChargeThePlayer()
     {
         Host.Reset();
-        Host.Level(new Vector3(-4f, 0f, 0f));
+        // The player stands out of summonTriggerRange, and out of reach of the flowers' poison.
+        PlayerController player = Host.Level(new Vector3(-10f, 28f, 0f));
         BossBehavior boss = Host.Boss(new Vector3(0f, 14f, 0f));
         SpriteRenderer sprite = boss.transform.GetChild(0).GetComponent<SpriteRenderer>();
         Engine.Run(0.55f);
@@ -148,23 +149,7 @@ public class BossJobsTests
         Assert.Contains(thorn, new[] { Spot("Proj Spawn1"), Spot("Proj Spawn2"), Spot("Proj Spawn3") });
         Assert.Equal(0f, boss.transform.localRotation.eulerAngles.y, 0.01f);
 
-        // The player walks up within summonTriggerRange, to the boss's right.
-        Input.SetAxis("Horizontal", 1f);
-        Input.SetAxis("Vertical", 1f);
-        Engine.Run(0.2f);
-        Input.SetAxis("Horizontal", 0f);
-        Input.SetAxis("Vertical", 0f);
-        Assert.Equal(BossBehavior.State.Cocoon_Summon_Minions, boss.state);
-        Assert.Equal(180f, boss.transform.localRotation.eulerAngles.y, 0.01f);
-        Assert.True(Until(() => Clones("Summon_Smoke").Length == 2, 0.6f));
-        Assert.Empty(Clones("Cactus"));
-        Assert.True(Until(() => Clones("Cactus").Length == 2, 0.6f));
-        Assert.Equal(new[] { Spot("Spawn2"), Spot("Spawn3") }, Clones("Cactus").Select(t => t.position));
-
-        // Back out of range, then the suck: over 25 damage brings the AOE, each time for AOETime.
-        Input.SetAxis("Vertical", -1f);
-        Engine.Run(0.2f);
-        Input.SetAxis("Vertical", 0f);
+        // The suck: over 25 damage brings the AOE, each time for AOETime, its flowers puffing poison clouds.
         Host.AimAt(boss.transform.position);
         Input.SetKey(KeyCode.Mouse1, true);
         Engine.Run(1f);
@@ -178,11 +163,11 @@ public class BossJobsTests
             Assert.True(Until(() => boss.state == BossBehavior.State.Cocoon_AOE, 6f));
             float start = Time.time;
             Engine.Step();
-            Assert.Equal(4 * aoe, Clones("Poison_Flower").Length);
+            Assert.Equal(new[] { 1, 2, 3, 4 }.Select(i => Spot("Flower_Spawn0" + i)), Clones("Poison_Flower").Select(t => t.position));
             Assert.True(Until(() => boss.state != BossBehavior.State.Cocoon_AOE, 2f));
             Assert.Equal(boss.AOETime, Time.time - start, 0.05f);
+            Assert.NotEmpty(Clones("Poison_Cloud"));
         }
-        Assert.Equal(new[] { 1, 2, 3, 4 }.Select(i => Spot("Flower_Spawn0" + i)), Clones("Poison_Flower").Take(4).Select(t => t.position));
 
         // Each red tint lasts 0.2 s after the last hit, the first and a later one.
         for (int tint = 1; tint <= 2; tint++)
@@ -195,6 +180,24 @@ public class BossJobsTests
             Input.SetKey(KeyCode.Mouse1, true);
             Engine.Run(0.1f);
         }
+        Input.SetKey(KeyCode.Mouse1, false);
+        Assert.True(Until(() => Clones("Poison_Cloud").Length == 0, 3f));
+        Assert.Equal(100f, HealthManager.playerHealth);
+
+        // The player walks within summonTriggerRange, to the boss's right: smoke, then two cacti that charge them.
+        Input.SetAxis("Horizontal", 1f);
+        Input.SetAxis("Vertical", -1f);
+        Engine.Run(0.4f);
+        Input.SetAxis("Horizontal", 0f);
+        Input.SetAxis("Vertical", 0f);
+        Assert.True(Until(() => boss.state == BossBehavior.State.Cocoon_Summon_Minions, 0.6f));
+        Assert.Equal(180f, boss.transform.localRotation.eulerAngles.y, 0.01f);
+        Assert.True(Until(() => Clones("Summon_Smoke").Length == 2, 0.6f));
+        Assert.Empty(Clones("Cactus"));
+        Assert.True(Until(() => Clones("Cactus").Length == 2, 0.6f));
+        Assert.Equal(new[] { Spot("Spawn2"), Spot("Spawn3") }, Clones("Cactus").Select(t => t.position));
+        Assert.True(Until(() => HealthManager.playerHealth < 100f, 2f));
+        Assert.Contains(Clones("Cactus"), t => (t.position - player.transform.position).magnitude < 3f);
     }
 
     [Fact]
