@@ -773,6 +773,16 @@ public static class Host
         Input.mousePosition = new Vector3(Screen.width / 2f + offset.x, Screen.height / 2f + offset.y, 0f);
     }
 
+    /// <summary>Steps frames with the mouse kept on a target, as a player aiming the tool does.</summary>
+    public static void Aim(Component target, float seconds)
+    {
+        for (int i = 0; i < System.Math.Round(seconds * 60) && target; i++)
+        {
+            AimAt(target.transform.position);
+            Engine.Step();
+        }
+    }
+
     /// <summary>The intro scene: three logos, transparent until faded in, timed by _ScreenIntroduction.</summary>
     public static _ScreenIntroduction Intro()
     {
