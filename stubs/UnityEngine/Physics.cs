@@ -140,14 +140,13 @@ namespace UnityEngine
 
         static List<Collider2D> Colliders()
         {
-            return Engine.SceneObjects().Where(go => go.activeInHierarchy)
-                .SelectMany(go => go.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
         }
 
         /// <summary>One physics step: bodies move by their velocity, then contacts are found and messages sent.</summary>
         internal static void Simulate(float dt)
         {
-            foreach (Rigidbody2D body in Engine.SceneObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 body.transform.position += (Vector3)(body.velocity * dt);
                 if (body.angularVelocity != 0f)
