@@ -615,11 +615,12 @@ public static class Host
     /// <summary>
     /// The prefabs that the boss stage's scripts load: the smash warnings (effects that last their
     /// telegraph, with an animated child 0 and a marker that WarningScript removes at once), the
-    /// heart, thorns, smoke, cactus, poison flower, crater, ginseng and the boss's liquid drop.
+    /// heart, thorns, smoke, cactus, poison flower, crater (which hurts the player in it), ginseng and
+    /// the boss's liquid drop.
     /// </summary>
     public static void RegisterBossStagePrefabs()
     {
-        // The ginseng's smash winds up for its smashTimer, the boss's jump rises and lands in jumpTime + landTime.
+        // The ginseng's smashes wind up for its smashTimer and chaseSmashTimer, the boss's jump rises and lands in jumpTime + landTime.
         foreach (string name in new[] { "GroundPoundWarning", "BossGroundPoundWarning" })
         {
             GameObject warning = Effect(name, name == "GroundPoundWarning" ? 1f : 1.5f);
@@ -636,8 +637,10 @@ public static class Host
         Resources.Register("Summon_Smoke", Effect("Summon_Smoke"));
         Resources.Register("Cactus", Cactus(Vector3.zero).gameObject);
         Resources.Register("Poison_Flower", Flower(Vector3.zero, 0.5f).gameObject);
-        GameObject crater = Make("Ginseng_Crater", Vector3.zero);
+        GameObject crater = Make("Ginseng_Crater", Vector3.zero, null, "GinsengCrater");
         Sprite(crater, 8f, 4f);
+        Circle(crater, 4f, true);
+        crater.AddComponent<HurtPlayerOnContact>().damageToGive = 20;
         crater.AddComponent<Crater_Behavior>().destroyTimer = 2f;
         Resources.Register("Ginseng_Crater", crater);
         Resources.Register("Ginseng", Ginseng(Vector3.zero).gameObject);
@@ -675,8 +678,8 @@ public static class Host
         ginseng.detectionDistance = 12f;
         ginseng.chaseDetectDistance = 16f;
         ginseng.chaseAttackDistance = 4f;
-        ginseng.smashTimer = ginseng.smashCooldownTimer = 1f;
-        ginseng.chaseSmashTimer = ginseng.chaseSmashCooldownTimer = 0.5f;
+        ginseng.smashTimer = ginseng.smashCooldownTimer = ginseng.chaseSmashTimer = 1f;
+        ginseng.chaseSmashCooldownTimer = 0.5f;
         ginseng.pointsOnDeath = 300;
         ginseng.ginsengChaseSound = new AudioClip("ginsengChase", 1f);
         ginseng.ginsengDieSound = new AudioClip("ginsengDie", 2f);

@@ -90,9 +90,13 @@ public class BossJobsTests
         Assert.True(Until(() => ginseng.state == Ginseng_Behavior.State.ChaseSmash, 2f));
         Assert.True(ginseng.GetDistance() < ginseng.chaseAttackDistance);
         Engine.Step();
-        Assert.NotNull(GameObject.Find("GroundPoundWarning(Clone)"));
+        GameObject warning = GameObject.Find("GroundPoundWarning(Clone)");
         Assert.Equal(1f, ginseng.transform.GetChild(0).GetComponent<Animator>().speed);
-        Engine.Run(0.5f);
+        // The warning lasts this smash's telegraph too.
+        Engine.Run(0.9f);
+        Assert.True(warning);
+        Engine.Run(0.15f);
+        Assert.False(warning);
         Assert.Equal(Ginseng_Behavior.State.ChaseSmashEnd, ginseng.state);
         Assert.True(ginseng.transform.GetChild(2).gameObject.activeSelf);
         Assert.True(audio.isPlaying && audio.clip == ginseng.ginsengSlowDown);
@@ -220,6 +224,9 @@ public class BossJobsTests
         Assert.True(boss.transform.position.y > 50f);
         Assert.True(Until(() => Clones("Ginseng_Crater").Length == 1, 2f));
         Assert.Equal(Spot("DefaultLandSpot").y, boss.transform.position.y, 0.05f);
+        // The landing's crater, far from the player, does not hurt them.
+        Engine.Run(0.1f);
+        Assert.Equal(100f, HealthManager.playerHealth);
         Assert.True(camera.shakeDuration > 0.9f);
         Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Follow, 2f));
         Assert.Equal(100f, boss.bossHp);
@@ -241,6 +248,10 @@ public class BossJobsTests
         Assert.True(Until(() => Clones("Ginseng_Crater").Length == 1, 1.3f));
         Assert.Equal(1.2f, Time.time - start, 0.05f);
         Assert.False(Clones("Ginseng_Crater")[0].GetComponent<SpriteRenderer>().enabled);
+        // The melee's crater hurts and knocks back the player inside it.
+        Assert.True(Until(() => HealthManager.playerHealth < 100f, 0.1f));
+        Assert.Equal(80f, HealthManager.playerHealth);
+        Assert.True(player.knockBack);
         Assert.True(Until(() => boss.state != BossBehavior.State.Naked_Melee, 1f));
         Assert.Equal(BossBehavior.State.Naked_Jump_To_Stage, boss.state);
         Input.SetKey(KeyCode.Mouse1, false);
@@ -259,8 +270,13 @@ public class BossJobsTests
         Engine.Run(0.2f);
         Input.SetAxis("Horizontal", 0f);
         Assert.Equal(player.transform.position, Clones("BossGroundPoundWarning").Single().position);
-        Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Follow, 3f));
+        Assert.True(Until(() => Clones("Ginseng_Crater").Length == 1, 3f));
         Assert.Equal(player.transform.position.x, boss.transform.position.x, 0.05f);
+        // Its crater hurts the player it lands on.
+        Assert.True(Until(() => HealthManager.playerHealth < 80f, 0.1f));
+        Assert.Equal(60f, HealthManager.playerHealth);
+        Assert.True(player.knockBack);
+        Assert.True(Until(() => boss.state == BossBehavior.State.Naked_Follow, 3f));
 
         liquid_Behavior[] drops = UnityEngine.Object.FindObjectsOfType<liquid_Behavior>();
         Assert.NotEmpty(drops);
