@@ -47,8 +47,8 @@ public class DoorTriggerBehavior : MonoBehaviour
             CloseDoor();
         }
 
-        // Enough leaves on the plate open the door; the open sound plays once until openPlay is
-        // cleared.
+        // Enough leaves on the plate open the door; the open sound plays once until the leaves
+        // close it again. Below that, a player on the plate keeps it open.
         if (leafCount >= triggerQuantity)
         {
             isOpen = true;
@@ -61,9 +61,15 @@ public class DoorTriggerBehavior : MonoBehaviour
             }
 
         }
-        else
+        else if (!playerOnButton)
         {
             isOpen = false;
+            if (openPlay == true)
+            {
+                audioSource.clip = onDoorClose;
+                audioSource.Play();
+                openPlay = false;
+            }
         }
         if (!playerOnButton)
         {
@@ -103,7 +109,7 @@ public class DoorTriggerBehavior : MonoBehaviour
             leafCount--;
         }
 
-        if (other.tag == "Player" & isOpen == false)
+        if (other.tag == "Player" & isOpen == true)
         {
             isOpen = false;
             playerOnButton = false;

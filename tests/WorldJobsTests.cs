@@ -56,10 +56,10 @@ public class WorldJobsTests
         Engine.Run(2f);
         Assert.Equal(0f, sway.speed);
 
-        // The player on the plate holds the door open while there (a frame without a physics step eases it back one frame).
+        // The player on the plate holds the door open while there, at any frame rate.
         player.transform.position = plate.transform.position;
-        Engine.Run(2f);
-        Assert.Equal(36f, plate.doorInit.transform.position.x, 0.2f);
+        Engine.Run(2f, 1f / 120f);
+        Assert.Equal(36f, plate.doorInit.transform.position.x, 0.01f);
         Assert.Equal(-1.5f, plate.transform.position.y, 0.01f);
         player.transform.position = trap.transform.position;
         Engine.Run(1.1f);
