@@ -555,7 +555,7 @@ public class PlayerController : MonoBehaviour
                         // full boostRecover after the last boost.
                         coolDown = boostRecover;
                         showTrail = true;
-                        if (Input.GetKeyDown(KeyCode.Space) || Input.GetKey(KeyCode.LeftShift) || Input.GetButtonDown("BoostL") || Input.GetButtonDown("BoostR"))
+                        if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.LeftShift) || Input.GetButtonDown("BoostL") || Input.GetButtonDown("BoostR"))
                         {
                             audioDash.clip = dashSound;
                             audioDash.Play();

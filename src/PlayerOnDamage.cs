@@ -26,9 +26,8 @@ public class PlayerOnDamage : MonoBehaviour
 
     void Update()
     {
-        // Knockback lasts 0.2 s from the hit. Because time resets to 0, this also runs every frame
-        // afterwards, which keeps zeroing velocity.
-        if(Time.time-time > 0.2f)
+        // Knockback lasts 0.2 s from the hit; then the player stops and moves by input again.
+        if(playerController.knockBack && Time.time-time > 0.2f)
         {
             playerRigid.velocity = new Vector2(0, 0);
             playerController.knockBack = false;
