@@ -174,7 +174,7 @@ public class Ginseng_Behavior : MonoBehaviour
                     smashCooldownTimer = smashCooldownTimerDefault;
                     smashTimer = smashTimerDefault;
                     crater.SetActive(false);
-                    if (checkDistance < detectionDistance && partner != null) //다음 패턴
+                    if (checkDistance < detectionDistance && partner != null && partner.GetComponent<Ginseng_Behavior>().Hp > 0) //다음 패턴
                     {
                         state = State.GroundSmash;
                     }

@@ -112,6 +112,26 @@ public class BossJobsTests
     }
 
     [Fact]
+    public void J14_AfterItsSmashAGinsengWhosePartnerIsDyingChasesAsFromIdle()
+    {
+        Host.Reset();
+        Ginseng_Behavior ginseng = GinsengStage(new Vector3(8f, 0f, 0f));
+        Ginseng_Behavior partner = Host.Ginseng(new Vector3(0f, 10f, 0f));
+        ginseng.partner = partner.transform;
+        partner.partner = ginseng.transform;
+        partner.Hp = 0.5f;
+        Assert.True(Until(() => ginseng.state == Ginseng_Behavior.State.GroundSmash, 0.1f));
+
+        // The player sucks the partner to death while the ginseng smashes.
+        Host.AimAt(partner.transform.position);
+        Input.SetKey(KeyCode.Mouse1, true);
+        Assert.True(Until(() => partner.state == Ginseng_Behavior.State.Death, 1.5f));
+        Assert.True(Until(() => ginseng.state == Ginseng_Behavior.State.GroundSmashEnd, 1f));
+        Assert.True(Until(() => ginseng.state != Ginseng_Behavior.State.GroundSmashEnd, 1.5f));
+        Assert.Equal(Ginseng_Behavior.State.Chase, ginseng.state);
+    }
+
+    [Fact]
     public void J14_TheSuckDrainsAGinsengToDeathWhichGivesOneHeartAndOneGrantOfPoints()
     {
         Host.Reset();
