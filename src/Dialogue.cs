@@ -60,11 +60,11 @@ public class Dialogue : MonoBehaviour
             // read again in the same frame.
             yield return 0;
         }
-        // A further key press is needed after the final string closes before the dialogue can
-        // start again.
+        // The key press that closes the final string, once it is fully shown, ends the dialogue;
+        // a further press is needed before the dialogue can start again.
         while (true)
         {
-            if (Input.GetKeyDown(DialogueInput))
+            if (Input.GetKeyDown(DialogueInput) && (EndIcon.activeSelf || !m_isStringBeingRevealed))
             {
                 break;
             }

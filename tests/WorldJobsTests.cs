@@ -193,10 +193,14 @@ public class WorldJobsTests
         Engine.Step();
         Assert.Equal("G", text.text);
         Assert.False(dialogue.NextIcon.activeSelf);
-        Engine.Run(0.45f);
+        Engine.Run(0.2f);
         Input.SetKey(KeyCode.Return, false);
+        // A press while the last string types neither ends the dialogue nor loses its end icon.
+        Host.Tap(KeyCode.Return);
+        Engine.Run(0.3f);
         Assert.Equal("Goodbye", text.text);
         Assert.True(dialogue.EndIcon.activeSelf);
+        Assert.False(dialogue.NextIcon.activeSelf);
 
         // Return after the last ends it; the next Return starts it again.
         Host.Tap(KeyCode.Return);
