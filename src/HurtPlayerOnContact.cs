@@ -39,11 +39,11 @@ public class HurtPlayerOnContact : MonoBehaviour
             {
                 attackedRef = this.gameObject.GetComponent<InfectedBehavior>().attacked;
             }
-            else if(other.gameObject.tag == "Cactus")
+            else if(this.gameObject.tag == "Cactus")
             {
                 attackedRef = this.gameObject.GetComponent<CactusBehavior>().attacked;
             }
-            else if(other.gameObject.tag == "ThornObstacles")
+            else if(this.gameObject.tag == "ThornObstacles")
             {
                 attackedRef = false;
             }
