@@ -55,7 +55,7 @@ public class EnemyBullet : MonoBehaviour
 
             // The shot dies on any trigger it enters, not only the player, and leaves an impact at
             // the spot it hit.
-            Instantiate(shotImpact, other.transform.position, other.transform.rotation);
+            Instantiate(shotImpact, transform.position, other.transform.rotation);
         Destroy(this.gameObject);
     }
 

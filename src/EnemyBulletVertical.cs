@@ -49,7 +49,7 @@ public class EnemyBulletVertical : MonoBehaviour
         {
             HealthManager.HurtPlayer(damageToGive);
         }
-        Instantiate(shotImpact, other.transform.position, other.transform.rotation);
+        Instantiate(shotImpact, transform.position, other.transform.rotation);
         Destroy(gameObject);
     }
 }

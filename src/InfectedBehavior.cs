@@ -273,7 +273,7 @@ public class InfectedBehavior : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D other)
     {
-        if (other.gameObject.name == "BlowBox" || other.gameObject.name == "SuckBox")
+        if (!attacked && (other.gameObject.name == "BlowBox" || other.gameObject.name == "SuckBox"))
         {
                 slider.SetActive(true);
                 // Runs each physics step, where Time.deltaTime is the fixed step, so hp falls by

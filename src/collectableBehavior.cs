@@ -19,6 +19,7 @@ public class collectableBehavior : MonoBehaviour {
 	private int numOfLeaf;
 	private int randomNum;
 	private bool spawnLeaf;
+	private bool broken;
 
 	private int totalScroll; 
 	// Use this for initialization
@@ -71,9 +72,8 @@ public class collectableBehavior : MonoBehaviour {
 		if ((hp < (defaultHP * 1 / 3))&&(hp > 0)) {
 			animator.SetInteger ("size", 1);
 		}
-		// Once health drops below 0, each further hit before destruction spawns the contents
-		// again.
-		if (hp < 0) {
+		// Once health drops below 0, the contents spawn once; later hits before destruction do nothing.
+		if (hp < 0 && !broken) {
 			animator.SetInteger ("size", 1);
 			spawnAndDestroy ();
 		}
@@ -81,7 +81,7 @@ public class collectableBehavior : MonoBehaviour {
 
 	void spawnAndDestroy()							// spawn the item and destroy the box
 	{
-
+		broken = true;
 		animator.SetInteger ("size", 1);					// change the array of the animator to destroyed
 		// Range with integers excludes the maximum, so this gives 50 to 99 leaves.
 		numOfLeaf = Random.Range(50,100);		
