@@ -30,14 +30,21 @@ public class BossJobsTests
         return Host.Ginseng(at);
     }
 
+    /// <summary>A second ginseng at a spot, partnered with the first both ways.</summary>
+    static Ginseng_Behavior Partner(Ginseng_Behavior ginseng, Vector3 at)
+    {
+        Ginseng_Behavior partner = Host.Ginseng(at);
+        ginseng.partner = partner.transform;
+        partner.partner = ginseng.transform;
+        return partner;
+    }
+
     [Fact]
     public void J14_GinsengWithALivingPartnerGroundSmashesWithWarningAndCraterThenIdlesWhenThePlayerLeaves()
     {
         Host.Reset();
         Ginseng_Behavior ginseng = GinsengStage(new Vector3(8f, 0f, 0f));
-        Ginseng_Behavior partner = Host.Ginseng(new Vector3(40f, 0f, 0f));
-        ginseng.partner = partner.transform;
-        partner.partner = ginseng.transform;
+        Ginseng_Behavior partner = Partner(ginseng, new Vector3(40f, 0f, 0f));
         Animator animator = ginseng.transform.GetChild(0).GetComponent<Animator>();
         GameObject crater = ginseng.transform.GetChild(2).gameObject;
 
@@ -116,9 +123,7 @@ public class BossJobsTests
     {
         Host.Reset();
         Ginseng_Behavior ginseng = GinsengStage(new Vector3(8f, 0f, 0f));
-        Ginseng_Behavior partner = Host.Ginseng(new Vector3(0f, 10f, 0f));
-        ginseng.partner = partner.transform;
-        partner.partner = ginseng.transform;
+        Ginseng_Behavior partner = Partner(ginseng, new Vector3(0f, 10f, 0f));
         partner.Hp = 0.5f;
         Assert.True(Until(() => ginseng.state == Ginseng_Behavior.State.GroundSmash, 0.1f));
 
