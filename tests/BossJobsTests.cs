@@ -238,8 +238,7 @@ public class BossJobsTests
         boss.bossHp = 6f;
         CameraPlayer camera = GameObject.Find("Main Camera").GetComponent<CameraPlayer>();
         // Drops sucked past the player settle 0.5 s after they are sprayed, or vanish on this wall.
-        GameObject wall = Host.Make("Wall", new Vector3(0f, -19.5f, 0f), null, "Wall");
-        Host.Box(wall, new Vector2(4f, 1f));
+        Host.Wall(new Vector3(0f, -19.5f, 0f), new Vector2(4f, 1f));
         Host.AimAt(boss.transform.position);
         Input.SetKey(KeyCode.Mouse1, true);
         Assert.True(Until(() => boss.state == BossBehavior.State.Cocoon_To_Naked, 0.5f));

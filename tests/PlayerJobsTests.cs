@@ -65,9 +65,7 @@ public class PlayerJobsTests
         PlayerController player = Host.Level(Vector3.zero);
         AudioSource sound = player.GetComponents<AudioSource>()[0];
         Transform pivot = GameObject.Find("SBPivot").transform;
-        GameObject wall = Host.Make("Wall", new Vector3(0f, 10f, 0f));
-        wall.layer = Host.WallLayer;
-        Host.Box(wall, new Vector2(6f, 2f));
+        Host.Wall(new Vector3(0f, 10f, 0f), new Vector2(6f, 2f));
         GameObject enemy = Host.Make("Enemy", new Vector3(10f, 0f, 0f));
         enemy.layer = Host.EnemyLayer;
         Host.Circle(enemy, 2f);
