@@ -163,13 +163,14 @@ public class _UpgradeManager : MonoBehaviour {
 
 
 	/// <summary>
-	/// Unlike unpause, this does not set timeScale back to 1.
+	/// Closes the shop and, as unpause does, sets timeScale back to 1.
 	/// </summary>
 	public void Resume()
 	{
 		isUpgradeOn = false;
 		resumeSelected = false;
 		fireCheckplayer.GetComponent<Fire>().checkPlayer = false;
+		Time.timeScale = 1;
 		upgradeCanvas.SetActive (false);
 	}
 

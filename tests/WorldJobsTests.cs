@@ -84,7 +84,6 @@ public class WorldJobsTests
         Host.Reset();
         PlayerController player = Host.Level(Vector3.zero);
         Fire fire = Host.Fire(new Vector3(20f, 0f, 0f));
-        Host.PauseMenu();
         _UpgradeManager shop = Object.FindObjectOfType<_UpgradeManager>();
         HealthManager health = Object.FindObjectOfType<HealthManager>();
         SpriteRenderer keyboardPrompt = fire.transform.parent.GetChild(4).GetComponent<SpriteRenderer>();
