@@ -16,6 +16,7 @@ public class PlayerOnDamage : MonoBehaviour
     private float time;
     public bool invincible;
     private float invinciblePeriod = 3.0f;
+    private float nextBlink;
 
     void Start()
     {
@@ -77,9 +78,13 @@ public class PlayerOnDamage : MonoBehaviour
     {
         if (startBlinking == true)
         {
-            // A new coroutine starts every frame while blinking, and each one hides the sprites
+            // A new coroutine starts every 0.2 s while blinking, and each one hides the sprites
             // for 0.1 s.
-            StartCoroutine(EnableRend());
+            if (Time.time >= nextBlink)
+            {
+                nextBlink = Time.time + 0.2f;
+                StartCoroutine(EnableRend());
+            }
         }
         else if (startBlinking == false)
         {
