@@ -87,7 +87,7 @@ public class MenuButtons : MonoBehaviour
         {
             leafCount -= 1;
         }
-        if (other.tag == "Player" && isOpen == false)
+        if (other.tag == "Player" && isOpen == true)
         {
             isOpen = false;
             audioSource.clip = onDoorClose;

@@ -90,8 +90,8 @@ public class TrapRelease : MonoBehaviour {						// the trap button(ground bottem
 		{
 			leafCount--;
 		}
-		// Because of the !isOpen check, the close sound only plays while the plate is not open.
-		if (other.tag == "Player" && !isOpen) 
+		// Leaving an open plate closes it, with the close sound.
+		if (other.tag == "Player" && isOpen) 
 		{
 			isOpen = false;
 			audioSource.clip = onDoorClose;
