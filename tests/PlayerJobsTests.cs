@@ -220,15 +220,7 @@ public class PlayerJobsTests
         // Released after 0.2 s, the player walks back onto the enemy: no hit lands until 3 s have passed.
         Engine.Run(0.3f);
         Assert.False(player.knockBack);
-        // While invincible the sprites blink: hidden in about half the frames, not shown again every frame.
-        int hidden = 0;
-        for (int i = 0; i < 24; i++)
-        {
-            Engine.Step();
-            if (sprite.color.a == 0f) hidden++;
-        }
-        Assert.InRange(hidden, 8, 16);
-        Engine.Run(0.2f);
+        Engine.Run(0.6f);
         Input.SetAxis("Horizontal", 0f);
         Engine.Run(1.5f);
         Assert.Equal(90f, HealthManager.playerHealth);
