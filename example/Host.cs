@@ -637,10 +637,8 @@ public static class Host
         Resources.Register("Summon_Smoke", Effect("Summon_Smoke"));
         Resources.Register("Cactus", Cactus(Vector3.zero).gameObject);
         Resources.Register("Poison_Flower", Flower(Vector3.zero, 0.5f).gameObject);
-        GameObject crater = Make("Ginseng_Crater", Vector3.zero, null, "GinsengCrater");
+        GameObject crater = Crater(Make("Ginseng_Crater", Vector3.zero));
         Sprite(crater, 8f, 4f);
-        Circle(crater, 4f, true);
-        crater.AddComponent<HurtPlayerOnContact>().damageToGive = 20;
         crater.AddComponent<Crater_Behavior>().destroyTimer = 2f;
         Resources.Register("Ginseng_Crater", crater);
         Resources.Register("Ginseng", Ginseng(Vector3.zero).gameObject);
@@ -650,6 +648,15 @@ public static class Host
         Sprite(liquid);
         liquid.AddComponent<liquid_Behavior>().colliderTimer = 0.5f;
         Resources.Register("BossLiquid", liquid);
+    }
+
+    /// <summary>A crater, tagged GinsengCrater, whose radius-4 trigger hurts the player in it.</summary>
+    static GameObject Crater(GameObject crater)
+    {
+        crater.tag = "GinsengCrater";
+        Circle(crater, 4f, true);
+        crater.AddComponent<HurtPlayerOnContact>().damageToGive = 20;
+        return crater;
     }
 
     /// <summary>
@@ -665,10 +672,7 @@ public static class Host
         Audio(go, null);
         Animated(go.transform, 3f);
         Make("BurrowTrail", position, go.transform).AddComponent<ParticleSystem>();
-        GameObject crater = Hidden("GinsengCrater", go.transform);
-        crater.tag = "GinsengCrater";
-        Circle(crater, 4f, true);
-        crater.AddComponent<HurtPlayerOnContact>().damageToGive = 20;
+        Crater(Hidden("GinsengCrater", go.transform));
         go.AddComponent<HurtPlayerOnContact>().damageToGive = 10;
         GameObject slider = Make("HpBar", position + new Vector3(0f, 3f, 0f), go.transform);
         slider.AddComponent<Slider>().maxValue = 100f;
